@@ -10,6 +10,7 @@ using System.Windows.Forms;
 
 using RootSnap.Data;
 using RootSnap.Utilities;
+using RootStatistics = RootSnap.Utilities.RootStatistics;
 
 namespace RootSnap {
 	public class ExportData : Form {
@@ -144,7 +145,7 @@ namespace RootSnap {
 			}
 			// The default file is Documents\RootSnap\<experiment>_<yyyy_MM_dd_HH_mm_ss>.csv. An
 			// empty experiment name becomes Untitled.
-			txtExportFile.Text = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\RootSnap\" + experiement + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + ".csv";
+			txtExportFile.Text = AppEnvironment.GetDefaultFolder() + experiement + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + ".csv";
 
 			fixHeader();
 			buildDataTreeView();
@@ -347,7 +348,7 @@ namespace RootSnap {
 		#endregion
 
 		private void btnBrowse_Click(object sender, EventArgs e) {
-			browseDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\RootSnap\";
+			browseDialog.InitialDirectory = AppEnvironment.GetDefaultFolder();
 			browseDialog.FileName = txtExportFile.Text;
 			if(browseDialog.ShowDialog() == DialogResult.OK) {
 				txtExportFile.Text = browseDialog.FileName;
@@ -1316,7 +1317,7 @@ namespace RootSnap {
 			// 
 			// checkBoxes
 			// 
-			this.checkBoxes.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("checkBoxes.ImageStream")));
+			this.checkBoxes.Images.AddRange(new System.Drawing.Image[] { global::RootSnap.Properties.Resources.checkbox_unchecked, global::RootSnap.Properties.Resources.checkbox_checked, global::RootSnap.Properties.Resources.checkbox_unchecked_disabled });
 			this.checkBoxes.TransparentColor = System.Drawing.Color.Transparent;
 			this.checkBoxes.Images.SetKeyName(0, "checkbox_unchecked.png");
 			this.checkBoxes.Images.SetKeyName(1, "checkbox_checked.png");

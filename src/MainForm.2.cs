@@ -9,7 +9,6 @@ using RootSnap.Utilities.RootDetection;
 using RootSnap.Utilities.RootDetection.GradientDistribution;
 using Windows7.Multitouch;
 using Windows7.Multitouch.WinForms;
-using RootSnap.UserControls;
 using System.Linq;
 using System.Security.Permissions;
 using RootSnap.Controls;

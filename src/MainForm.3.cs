@@ -17,11 +17,8 @@ using Ionic.Zip;
 using RootSnap.Dialogs.MainForm.Controls;
 using RootSnap.Dialogs;
 using RootSnap.Dialogs.MainForm;
-using RootSnap.Dialogs.Licensing;
-using RootSnap.Server.Client;
 using RootSnap.Utilities.RootDetection.GradientDistribution;
 using RootSnap.Utilities.Colorimetry;
-using RootSnap.MessagingAPIClasses;
 
 namespace RootSnap
 {
@@ -373,7 +370,7 @@ namespace RootSnap
             {
                 using (Graphics g = CreateGraphics())
                 {
-                    float sizeInMM = GraphicsUtil.PixelsToMM((g.DpiX * 2 / RootCanvas.Zoom) * 0.5f, AppEnvironment.CurrentProject.CurrentScan.ActualDPI.Width);
+                    float sizeInMM = GraphicsUtil.PixelsToMM((float)(g.DpiX * 2 / RootCanvas.Zoom) * 0.5f, AppEnvironment.CurrentProject.CurrentScan.ActualDPI.Width);
                     g.Dispose();
             
                     if (AppEnvironment.DeletePointRangeAutomatic == true)

@@ -1,6 +1,5 @@
 using RootSnap.Dialogs.Controls;
 using RootSnap.Dialogs.MainForm.Controls;
-using RootSnap.Licensing;
 using RootSnap.Panels;
 using RootSnap.Utilities;
 using RootSnap.Utilities.Colorimetry;

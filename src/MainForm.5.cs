@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 
+using RootSnap.Data;
 using RootSnap.Plugins;
 using RootSnap.Utilities;
 using Ionic.Zip;

@@ -909,7 +909,7 @@ namespace RootSnap
 
         private void releaseNotesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(Application.StartupPath + @"\ReleaseNotes.txt");
+            System.Diagnostics.Process.Start(Path.Combine(Application.StartupPath, "ReleaseNotes.txt"));
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)

@@ -13,9 +13,7 @@ using RootSnap.Controls;
 using RootSnap.Utilities.RootDetection;
 using System.Text;
 using System.Threading;
-using RootSnap.Data.Settings.Options;
 using RootSnap.Dialogs;
-using RootSnap.Forms;
 #pragma warning disable 0612 
 
 namespace RootSnap

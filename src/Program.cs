@@ -9,6 +9,7 @@ using RootSnap.Plugins;
 using RootSnap.Data;
 using System.Xml.XPath;
 using System.Net;
+using System.Deployment.Application;
 
 namespace RootSnap
 {

@@ -8,7 +8,7 @@ using RootSnap.Data;
 using RootSnap.Dialogs;
 using RootSnap.Utilities;
 
-namespace RootSnap
+namespace RootSnap.Data
 {
     [Serializable]
     [XmlRoot("RootXML")]

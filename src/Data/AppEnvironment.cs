@@ -61,7 +61,7 @@ namespace RootSnap.Data
         /// </summary>
         public static String GetDefaultFolder()
         {
-            String lFolder = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\RootSnap\\";
+            String lFolder = Path.Combine(System.Environment.GetFolderPath(Environment.SpecialFolder.Personal), "RootSnap") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(lFolder))
             {
                 Directory.CreateDirectory(lFolder);

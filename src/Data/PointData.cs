@@ -25,6 +25,16 @@ namespace RootSnap.Data
         public int MappingMethod = 0;
 
         /// <summary>
+        /// The values MappingMethod holds: 0 when the user placed or edited the point, 1 when it
+        /// was measured automatically.
+        /// </summary>
+        public static class MappingMethodEnum
+        {
+            public const int User = 0;
+            public const int Automatic = 1;
+        }
+
+        /// <summary>
         /// The location of the data Set in Screen Space 
         /// </summary>
         [XmlElement("Location")]
@@ -191,5 +201,13 @@ namespace RootSnap.Data
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// The mapping method of a point set by hand; the same value as MappingMethodEnum.User.
+    /// </summary>
+    public static class MappingMethod
+    {
+        public const int Manual = PointData.MappingMethodEnum.User;
     }
 }

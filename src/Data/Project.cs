@@ -6,7 +6,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
-using RootSnap.Licensing;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Reflection;

@@ -690,7 +690,7 @@ namespace RootSnap.Data
                     }
                     // Scale factor that fits the image inside a 225×225 box. For example, a
                     // 2550×2200 image would get about 0.088, giving a 225×194 thumbnail.
-                    Single lAspectRatio = GeometryUtil.GetAspectRatio(225, 225, aScan.AdjustedImage.Width, aScan.AdjustedImage.Height);
+                    Single lAspectRatio = (Single)GeometryUtil.GetAspectRatio(225, 225, aScan.AdjustedImage.Width, aScan.AdjustedImage.Height);
 
                     aScan.CroppedImageThumbnail = new Bitmap(aScan.AdjustedImage, new Size((int)(aScan.AdjustedImage.Width * lAspectRatio), (int)(aScan.AdjustedImage.Height * lAspectRatio)));
                     // Thumbnails of unsaved scans are kept by ID, so LoadThumbnailImages can serve

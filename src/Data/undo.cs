@@ -6,11 +6,7 @@ using System.Drawing.Imaging;
 
 using RootSnap;
 using RootSnap.Data;
-using RootSnap.Data.SQL;
-using RootSnap.Graphics;
-using RootSnap.Licensing;
 using RootSnap.Utilities;
-using RootSnap.Widgets;
 
 using System.IO;
 using System.Xml.Serialization;

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using RootSnap;
-using RootSnap.Calculations;
 using RootSnap.Controls;
-using RootSnap.Imaging;
 using RootSnap.UI;
 
 namespace RootSnap.Dialogs

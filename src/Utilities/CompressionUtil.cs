@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -43,7 +42,7 @@ namespace RootSnap.Utilities
         {
             MemoryStream archiveData = new MemoryStream();
             FileStream zipfile = new FileStream(aFilePath, FileMode.Open);
-            GZipStream zipStream = new System.IO.Compression.GZipStream(zipfile, CompressionMode.Decompress);
+            System.IO.Compression.GZipStream zipStream = new System.IO.Compression.GZipStream(zipfile, System.IO.Compression.CompressionMode.Decompress);
             zipStream.CopyTo(archiveData);
             zipStream.Close();
             return archiveData;

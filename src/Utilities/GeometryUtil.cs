@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 
 using RootSnap.Data;
-using RootSnap.Graphics;
 
 namespace RootSnap.Utilities
 {

@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
 using RootSnap.Utilities.Colorimetry;
 using RootSnap.Dialogs.Controls;
-using RootSnap.Tools;
 
 namespace RootSnap.Utilities
 {

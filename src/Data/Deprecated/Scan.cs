@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using RootSnap.Utilities;
 using System.Drawing;
-using RootSnap.Graphics;
 using Ionic.Zip;
 using System.Runtime.Serialization;
 

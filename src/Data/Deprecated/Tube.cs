@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Drawing.Imaging;
 using RootSnap.Utilities;
 using Ionic.Zip;
-using RootSnap.Graphics;
 
 namespace RootSnap.Data.Deprecated {
     /// <summary>tube xml element</summary>

@@ -98,7 +98,7 @@ namespace RootSnap.Dialogs.Controls
             lastResizePointDiameter = float.NaN;
             lastMovePoint = Point.Empty;
         }
-        private Point getScreenPointWithOffset(PointF aPoint)
+        public Point getScreenPointWithOffset(PointF aPoint)
         {
             Point newPoint = new Point((int)aPoint.X, (int)aPoint.Y);
             // Converts a touch position into view space by removing the pan offset, which is
@@ -106,7 +106,7 @@ namespace RootSnap.Dialogs.Controls
             newPoint.Offset((int)(currentX*Zoom)*-1, (int)(currentY*Zoom)*-1);
             return newPoint;
         }
-        private PointF getImagePos(PointF aScreenPos)
+        public PointF getImagePos(PointF aScreenPos)
         {
             // Divides screen coordinates by Zoom. Example: (100, 50) at zoom 2 becomes (50, 25).
             return new PointF((float)(aScreenPos.X * (1 / this.Zoom)), (float)(aScreenPos.Y * (1 / this.Zoom)));

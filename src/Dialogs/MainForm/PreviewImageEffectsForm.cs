@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using RootSnap.Controls;
 using RootSnap.Data;
-using RootSnap.MainForm;
+using ImageAdjustmentType = RootSnap.MainForm.ImageAdjustmentType;
 
 namespace RootSnap.Dialogs.MainForm
 {

@@ -815,7 +815,9 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         if (fullScreenOldText != "") {
           Program.MainForm.Text = fullScreenOldText;
         }
-        Program.MainForm.MainMenuStrip = null;
+        // Mono's setter clears the field and then dereferences the new value, so null throws
+        // after the menu strip has already been detached.
+        try { Program.MainForm.MainMenuStrip = null; } catch (NullReferenceException) { }
         Program.MainForm.FormBorderStyle = FormBorderStyle.Sizable;
         Program.MainForm.WindowState = fullScreenOldState;
         if (fullScreenOldSize != Size.Empty) {
