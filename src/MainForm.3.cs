@@ -474,18 +474,10 @@ namespace RootSnap
                                 // Points with no PointData are created as locked. Points that
                                 // already have an entry have their lock toggled, so one click can
                                 // lock some points and unlock others.
-                                int pointDataIndex = PointData.FindPointDataIndex(nearestPoint.Point, nearestPoint.Root.PointData);
-                                if (pointDataIndex == -1)
-                                {
-                                    PointData temp = new PointData();
-                                    temp.Location = nearestPoint.Point;
-                                    temp.Locked = true;
-                                    nearestPoint.Root.PointData.Add(temp);
-                                }
-                                else
-                                {
-                                    nearestPoint.Root.PointData[pointDataIndex].Locked = !nearestPoint.Root.PointData[pointDataIndex].Locked;
-                                }
+                                // SetPointLock records the change for undo, and the point is
+                                // remembered so the drag that follows does not toggle it back.
+                                Root.SetPointLock(nearestPoint.Point, nearestPoint.Root, true, true);
+                                recentlyLockedPoints.Add(nearestPoint.Point);
                             }
                         }
                         ShowLockPointCirlce = true;
@@ -551,6 +543,7 @@ namespace RootSnap
                                 Guid parentID = Guid.Empty;
                                 if (CurrentRoot.Parent != null)
                                     parentID = CurrentRoot.Parent.GUID;
+                                AddUndoEntry(new UndoEntry(UndoStackType.AddPoint, new AddPointUndoArgs(CurrentRoot.GUID, parentID, CurrentPoint, CurrentRoot.Points.IndexOf(CurrentPoint), CurrentRoot.Color, CurrentRoot.Alias, CurrentRoot.Status)));
 
                                 if (AppEnvironment.SnapToRoot == true)
                                 {

@@ -312,12 +312,10 @@ namespace RootSnap
 
                             Root.DeletePointFromRoot(Roots, item.Root, item.Point);
 
-                            // The after-clone is taken only the first time the root appears in
-                            // this drag.
-                            if (rootsAfterDeletes.Where(x => x.GUID == item.Root.GUID).Count() == 0)
-                            {
-                                rootsAfterDeletes.Add((Root)item.Root.Clone());
-                            }
+                            // The after-clone is taken again after every deletion, so the undo
+                            // entry on MouseUp holds the state after the whole drag.
+                            rootsAfterDeletes.RemoveAll(x => x.GUID == item.Root.GUID);
+                            rootsAfterDeletes.Add((Root)item.Root.Clone());
                         }
 
                         // If deleting emptied all roots or the current root, the selection is

@@ -190,7 +190,6 @@ namespace RootSnap
                         // current selection. The file's last write time stands in for the capture
                         // date.
                         s = new Scan();
-                        s.ID = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ID;
 
                         s.ScanNumber = originalScan;
                         date = tmpFileInfo.LastWriteTime;
@@ -387,7 +386,7 @@ namespace RootSnap
 
                     //clear cached image data - don't want stale data hanging around, e.g. they may be opening a new image
                     //for an existing window or one they've opened and saved previously so we wipe the decks
-                    RootSnap.Data.AppEnvironment.CurrentProject.DeleteScanCache(s, true);
+                    RootSnap.Data.AppEnvironment.CurrentProject.DeleteScanCache(RootSnap.Data.AppEnvironment.CurrentProject.GetScan(tube - 1, s.ScanNumber, s.WindowNumber) ?? s, true);
                     // The cache is wiped before LoadScan so it cannot reuse cached images from an
                     // earlier file for the same tube, window and session.
                     RootSnap.Data.AppEnvironment.CurrentProject.LoadScan(tube - 1, s.WindowNumber, s.ScanNumber, tmpFilename);
@@ -422,11 +421,11 @@ namespace RootSnap
                         s.CroppedImagePhysicalSizeInMM = new SizeF(RootSnap.Utilities.GraphicsUtil.PixelsToMM(s.AdjustedImage.Width, s.AdjustedImage.HorizontalResolution), RootSnap.Utilities.GraphicsUtil.PixelsToMM(s.AdjustedImage.Height, s.AdjustedImage.VerticalResolution));
                     }
                     
-                    // tube, win and sesh here are the one-based values from the name or the
-                    // fallback. Only an image that lands on the original selection resets zoom and
+                    // The loaded scan's zero-based numbers, and tube less one, are compared with the
+                    // original selection. Only an image that lands on the original selection resets zoom and
                     // view position and redraws. The view offset skips past whichever side panels
                     // are visible.
-                    if ((win == originalWindow) && (sesh == originalScan) && (tube == originalTube))
+                    if ((s.WindowNumber == originalWindow) && (s.ScanNumber == originalScan) && (tube - 1 == originalTube))
                     {
                         s.LastRootCanvasZoom = 1.0;
                         s.LastRootCanvasLocation = new PointF((this.pnlTubeDetails.Visible ? this.pnlTubeDetails.Width : 0) + (this.pnlImageDetails.Visible ? this.pnlImageDetails.Width : 0), 0);

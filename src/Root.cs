@@ -38,6 +38,7 @@ namespace RootSnap.Data
             // pointing at the original parent, because each is cloned with its own Parent.
             root.Parent = this.Parent;
             root.Color = this.Color;
+            root.Status = this.Status;
             return root;
         }
 
@@ -964,8 +965,9 @@ namespace RootSnap.Data
         public static void SetPointLock(PointF aPoint, Root aRoot, bool aToggle, bool aLock)
         {
             int thepointindex = Data.PointData.FindPointDataIndex(aPoint, aRoot.PointData);
-            // A point without data always becomes locked, whatever aToggle and aLock say.
-            if (thepointindex == -1)
+            // A point without data is unlocked, so it becomes locked unless it is being unlocked.
+            // Undo restores the opposite of the recorded state, so only changes are recorded.
+            if (thepointindex == -1 && (aToggle || aLock))
             {
                 PointData pointData = new PointData();
                 pointData.Location = aPoint;
@@ -980,7 +982,7 @@ namespace RootSnap.Data
                     pointData.Locked
                     )));
             }
-            else
+            else if (thepointindex != -1 && (aToggle || aRoot.PointData[thepointindex].Locked != aLock))
             {
                 if (aToggle)
                 {

@@ -41,6 +41,13 @@ namespace RootSnap.Panels
 
             pointImageTile = new PointImageTile();
             pointImageTile.Location = new Point(8, top);
+            pointImageTile.MouseDown += delegate
+            {
+                if (CurrentRoot != null && SampleData != null && !CurrentRoot.PointData.Contains(SampleData))
+                {
+                    CurrentRoot.PointData.Add(SampleData);
+                }
+            };
             pointImageTile.MouseUp += delegate { LoadPointDetails(CurrentRoot, CurrentPoint); };
             pnlContent.Controls.Add(pointImageTile);
         }
@@ -64,7 +71,8 @@ namespace RootSnap.Panels
 
         /// <summary>
         /// Shows aPoint of aRoot; a null root or a point the root does not hold clears the panel. A
-        /// point with no data yet gets an entry, so an angle set here is kept.
+        /// point with no data yet is shown with new data, which joins the root once the angle is
+        /// set in the magnified view.
         /// </summary>
         public void LoadPointDetails(Root aRoot, PointF aPoint)
         {
@@ -88,7 +96,6 @@ namespace RootSnap.Panels
                 {
                     data = new PointData();
                     data.Location = aPoint;
-                    aRoot.PointData.Add(data);
                 }
 
                 Scan scan = AppEnvironment.CurrentProject.CurrentScan;

@@ -8,9 +8,18 @@ namespace App.Tests
     [Collection("Program")]
     public class StartTests
     {
+        private readonly ProgramFixture program;
+
+        public StartTests(ProgramFixture aProgram)
+        {
+            program = aProgram;
+        }
+
         [Fact]
         public void StartShowsBlankProjectAndReadyToolbar()
         {
+            program.Stop();
+            program.Start();
             ProgramFixture.WaitFor(() => !ProgramFixture.Ui(() => Program.splashDialog.Visible), 20);
             ProgramFixture.Ui(() =>
             {

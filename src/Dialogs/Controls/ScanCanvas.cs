@@ -497,7 +497,9 @@ namespace RootSnap.Dialogs.Controls
                 Rectangle e_clipRectangle = new Rectangle(0, 0, e.ClipRectangle.Width + e.ClipRectangle.Left, e.ClipRectangle.Height + e.ClipRectangle.Top);
                 if (bufferImage == null || (bufferImage.Width != this.Width || bufferImage.Height != this.Height))
                 {
-                    bufferImage = new Bitmap(this.Width, this.Height);
+                    // Made from the screen Graphics so it carries the screen resolution, which the zoom
+                    // bounds and the scale bar read; a plain new Bitmap has none under Mono.
+                    bufferImage = new Bitmap(this.Width, this.Height, e.Graphics);
                 }
                 // The intermediate bitmap is reallocated only when that extent changes. The old
                 // one is disposed first.
