@@ -295,6 +295,8 @@ namespace RootSnap
                         // Detection gets its own Bitmap copy rather than the image the canvas
                         // displays.
                         GradientDistribution.SourceImage = new Bitmap(AppEnvironment.CurrentProject.CurrentScan.AdjustedImage);
+                        // The copy keeps the scan's resolution, which the detection clips take on.
+                        GradientDistribution.SourceImage.SetResolution(AppEnvironment.CurrentProject.CurrentScan.AdjustedImage.HorizontalResolution, AppEnvironment.CurrentProject.CurrentScan.AdjustedImage.VerticalResolution);
                     }
                     else
                     {
@@ -421,6 +423,7 @@ namespace RootSnap
             // exception is swallowed, so the restore always happens.
             pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.FindPoints;
             pnlToolbar.UpdateToolbar();
+            Program.HandleFindRootsEvent(AppEnvironment.CurrentProject.CurrentScan.AdjustedImageThumbnail, Program.MainForm.CurrentRoot);
 
             Guid actionID = Guid.NewGuid();
             try

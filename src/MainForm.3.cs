@@ -142,7 +142,9 @@ namespace RootSnap
                                 // Both coordinates must differ from the centre, so the whole
                                 // centre row and centre column of the 11x11 window are skipped,
                                 // not just the centre pixel.
-                                if (tempX != pointsToCheck.X && tempY != pointsToCheck.Y)
+                                // Pixels outside the image are no candidates, so growth ends at the
+                                // image's edge like anywhere else and its undo entry is kept.
+                                if (tempX != pointsToCheck.X && tempY != pointsToCheck.Y && tempX >= 0 && tempY >= 0 && tempX < GradientDistribution.SourceImage.Width && tempY < GradientDistribution.SourceImage.Height)
                                 {
                                     double point1Distance = GeometryUtil.GetDistance(new PointF(tempX, tempY), point1);
                                     double point2Distance = GeometryUtil.GetDistance(new PointF(tempX, tempY), point2);
@@ -206,6 +208,8 @@ namespace RootSnap
                             else
                                 aRoot.Points.Add(newPoint);
 
+                            // The new point becomes the end the walk measures its next step from.
+                            nextPixel = newPoint;
                             point2 = nextPixel;
 
                             Guid parentID = Guid.Empty;

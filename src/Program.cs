@@ -146,8 +146,8 @@ namespace RootSnap
             {
                 string lPath = Application.StartupPath;
                 // Plugins are found only by file name; any DLL in the startup folder whose name
-                // contains "plugin" is loaded.
-                string[] lFiles = System.IO.Directory.GetFiles(lPath, "*plugin*.DLL");
+                // contains "plugin", in any case, is loaded.
+                string[] lFiles = Array.FindAll(System.IO.Directory.GetFiles(lPath, "*.*"), f => Path.GetFileName(f).ToLower().Contains("plugin") && f.ToLower().EndsWith(".dll"));
 
                 for (int i = 0; i < lFiles.Length; i++)
                 {
@@ -377,6 +377,7 @@ namespace RootSnap
                 
                     // Blocks until the main window closes.
                     Application.Run(MainForm);
+                    HandleShutdownEvent(EventArgs.Empty);
                 }
 
                 // Runs only after the main window closes normally; an exception out of startup

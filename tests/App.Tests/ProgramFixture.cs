@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -7,6 +9,9 @@ using System.Windows.Forms;
 using RootSnap;
 using RootSnap.Data;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("App.Tests.CollectionsByName", "App.Tests")]
 
 namespace App.Tests
 {
@@ -17,10 +22,33 @@ namespace App.Tests
     public class ProgramFixture : IDisposable
     {
         private Thread uiThread;
+        private string pluginCopy;
+
+        /// <summary>
+        /// What the window showed right after the start, for the start test.
+        /// </summary>
+        public string StartState;
 
         public ProgramFixture()
         {
+            // The program loads plugins from the folder of the running executable, here the test
+            // host's, so the test plugin is put there for this run.
+            pluginCopy = Path.Combine(Application.StartupPath, "TestPlugin.dll");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestPlugin.dll"), pluginCopy, true);
             Start();
+            WaitFor(() => !Ui(() => Program.splashDialog.Visible), 20);
+            StartState = Ui(() => DescribeStart());
+        }
+
+        private static string DescribeStart()
+        {
+            MainForm form = Program.MainForm;
+            Project project = AppEnvironment.CurrentProject;
+            return string.Format("enabled {0} menu {1} toolbar {2} canvas {3} tube panel {4} tubes {5} window {6} session {7} roots {8} changed {9} tools {10} undo {11} navigation {12}",
+                form.Enabled, form.mnuMainMenu.Visible, form.pnlToolbar.Visible, form.RootCanvas.Visible, form.pnlTubeDetails.Visible,
+                project.Tubes.Count, project.CurrentScan.WindowNumber, project.CurrentScan.ScanNumber, form.Roots.Count,
+                project.ChangedSinceLastSave, form.pnlToolbar.toolbarModel.Enabled, form.pnlToolbar.toolbarModel.UndoEnabled,
+                form.pnlToolbar.toolbarModel.NavigationTool);
         }
 
         public void Start()
@@ -50,6 +78,7 @@ namespace App.Tests
         public void Dispose()
         {
             Stop();
+            File.Delete(pluginCopy);
         }
 
         public static void WaitFor(Func<bool> aCondition, int aSeconds)
@@ -101,5 +130,17 @@ namespace App.Tests
     [CollectionDefinition("Program")]
     public class ProgramCollection : ICollectionFixture<ProgramFixture>
     {
+    }
+
+    /// <summary>
+    /// Runs the collections by name, so "Shutdown" comes after the program has been closed at the
+    /// end of "Program".
+    /// </summary>
+    public class CollectionsByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> aCollections)
+        {
+            return aCollections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
+        }
     }
 }

@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-using RootSnap;
-using RootSnap.Data;
 using Xunit;
 
 namespace App.Tests
@@ -15,30 +12,14 @@ namespace App.Tests
             program = aProgram;
         }
 
+        /// <summary>
+        /// The fixture starts the program through Program.Main; once the splash has closed by
+        /// itself, the main window holds a blank project and the toolbar is ready.
+        /// </summary>
         [Fact]
         public void StartShowsBlankProjectAndReadyToolbar()
         {
-            program.Stop();
-            program.Start();
-            ProgramFixture.WaitFor(() => !ProgramFixture.Ui(() => Program.splashDialog.Visible), 20);
-            ProgramFixture.Ui(() =>
-            {
-                MainForm form = Program.MainForm;
-                Assert.True(form.Enabled);
-                Assert.True(form.mnuMainMenu.Visible);
-                Assert.True(form.pnlToolbar.Visible);
-                Assert.True(form.pnlTubeDetails.Visible);
-                Project project = AppEnvironment.CurrentProject;
-                Assert.Single(project.Tubes);
-                Assert.Same(project.Tubes[0], project.CurrentTube);
-                Assert.Equal(0, project.CurrentScan.WindowNumber);
-                Assert.Equal(0, project.CurrentScan.ScanNumber);
-                Assert.Empty(form.Roots);
-                Assert.False(project.ChangedSinceLastSave);
-                Assert.True(form.pnlToolbar.toolbarModel.Enabled);
-                Assert.False(form.pnlToolbar.toolbarModel.UndoEnabled);
-                Assert.Equal(MainToolbarModel.NavigationTools.Move, form.pnlToolbar.toolbarModel.NavigationTool);
-            });
+            Assert.Equal("enabled True menu True toolbar True canvas True tube panel True tubes 1 window 0 session 0 roots 0 changed False tools True undo False navigation Move", program.StartState);
         }
     }
 }

@@ -394,6 +394,9 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
                 TaskManager.WorkerReportsProgress = true;
                 TaskManager.WorkerSupportsCancellation = true;
                 TaskManager.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(TaskManager_ProgressChanged);
+                // A request added while the worker was finishing its loop finds it still busy, so
+                // the worker starts again for whatever is left.
+                TaskManager.RunWorkerCompleted += delegate { if (PendingTasks.Count > 0) TaskManager.RunWorkerAsync(); };
             }
             // If the worker is already running, the new request is picked up by its loop, because
             // the loop runs until PendingTasks is empty.
