@@ -212,10 +212,11 @@ namespace RootSnap.Utilities.RootStatistics
             startangle.Data = 0;
             if(aRoot.Points.Count >= 2)
             {
-                // Start tip uses the last two points, in drawing order.
+                // Start tip uses the first segment, from the second point back to the first, as
+                // the export does.
                 startangle.Data = getRootAngle(AppEnvironment.CurrentProject.CurrentTube.Angle, 
-                                            aRoot.Points[aRoot.Points.Count() - 2],  
-                                            aRoot.Points[aRoot.Points.Count() - 1]);   
+                                            aRoot.Points[1],  
+                                            aRoot.Points[0]);   
             }
             endangle = new Statistic();
             endangle.Title = "End Tip Angle";
@@ -223,8 +224,8 @@ namespace RootSnap.Utilities.RootStatistics
             endangle.Data = 0;
             if(aRoot.Points.Count >= 2)
                 endangle.Data = getRootAngle(AppEnvironment.CurrentProject.CurrentTube.Angle, 
-                                            aRoot.Points[1],  
-                                            aRoot.Points[0]);
+                                            aRoot.Points[aRoot.Points.Count() - 2],  
+                                            aRoot.Points[aRoot.Points.Count() - 1]);
            
             
             branchangle = new Statistic();
@@ -280,10 +281,6 @@ namespace RootSnap.Utilities.RootStatistics
                     }
                     // The parent direction is added to the tube angle, so the branch's first
                     // segment is measured relative to the parent rather than to the tube.
-                    parentStart = getRootAngle(
-                                            AppEnvironment.CurrentProject.CurrentTube.Angle + parentStart,
-                                            aRoot.Points[0],
-                                            aRoot.Points[1]);
                     branchangle.Data = getRootAngle(AppEnvironment.CurrentProject.CurrentTube.Angle + parentStart,
                                         aRoot.Points[0],
                                         aRoot.Points[1]);

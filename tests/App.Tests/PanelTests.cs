@@ -1,0 +1,151 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using RootSnap;
+using RootSnap.Data;
+using RootSnap.UI.Controls;
+using Xunit;
+
+namespace App.Tests
+{
+    [Collection("Program")]
+    public class PanelTests
+    {
+        private static MainForm Form { get { return Program.MainForm; } }
+
+        /// <summary>
+        /// A new project with the images imported into consecutive windows and the add tool
+        /// picked.
+        /// </summary>
+        private static void Setup(params string[] aImages)
+        {
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.NewProjectWithImages(aImages);
+                Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
+                Form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
+                Form.pnlToolbar.UpdateToolbar(true);
+            });
+        }
+
+        private static string Image(string aName, int aLineY)
+        {
+            return TestHelpers.MakeRootImage(TestHelpers.TempFolder(), aName, aLineY, 8);
+        }
+
+        [Fact]
+        public void RootPanelShowsStatisticsAliasAndStatusOfCurrentRoot()
+        {
+            Setup(Image("root.png", 150));
+            ProgramFixture.Ui(() =>
+            {
+                // 120 + 150 pixels at 96 dpi are 71.44 mm; only the last segment slopes.
+                TestHelpers.Drag(new PointF(40, 150), new PointF(160, 150), new PointF(280, 60));
+                Root root = Form.CurrentRoot;
+                Form.SetRootPanelVisibility(true);
+                Form.pnlRootDetails.UpdatePanel();
+                Statistic length = Form.pnlRootDetails.Statistics.First(s => s.Title == "Root Length");
+                Assert.Equal("cm", length.UOM);
+                Assert.Equal(7.144, length.Data, 2);
+                Assert.Equal(0, Form.pnlRootDetails.Statistics.First(s => s.Title == "Start Tip Angle").Data, 1);
+                Assert.Equal(36.87, Form.pnlRootDetails.Statistics.First(s => s.Title == "End Tip Angle").Data, 1);
+
+                Form.pnlRootDetails.txtAlias.Text = "first root";
+                Form.pnlRootDetails.cboStatus.Text = "Dead";
+                Assert.Equal("first root", root.Alias);
+                Assert.Equal("Dead", root.Status);
+                Assert.True(AppEnvironment.CurrentProject.ChangedSinceLastSave);
+                Form.SetRootPanelVisibility(false);
+            });
+        }
+
+        [Fact]
+        public void PointPanelShowsAndLocksCurrentPoint()
+        {
+            Setup(Image("point.png", 150));
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.Drag(new PointF(40, 150), new PointF(160, 150));
+                Root root = Form.CurrentRoot;
+                PointData data = new PointData();
+                data.Location = new PointF(160, 150);
+                data.Diameter = 9.6f;
+                root.PointData.Add(data);
+
+                Form.SetPointPanelVisibility(true);
+                Form.CurrentPoint = new PointF(160, 150);
+                Form.pnlPointDetails.UpdatePanel();
+                Assert.Equal("160, 150 px", Form.pnlPointDetails.lblLocation.Text);
+                Assert.Equal("9.6 px (2.54 mm)", Form.pnlPointDetails.lblDiameter.Text);
+                Assert.Same(data, Form.pnlPointDetails.SampleData);
+
+                Form.pnlPointDetails.chkLocked.Checked = true;
+                Assert.True(data.Locked);
+                Form.SetPointPanelVisibility(false);
+            });
+        }
+
+        [Fact]
+        public void ImagePanelTotalsAllRootsOfScan()
+        {
+            Setup(Image("totals.png", 150));
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.Drag(new PointF(40, 150), new PointF(160, 150), new PointF(280, 150));
+                TestHelpers.Drag(new PointF(40, 50), new PointF(160, 50));
+                Form.SetImagePanelVisibility(true);
+                Form.pnlImageDetails.UpdatePanel();
+                Assert.Equal(2, Form.pnlImageDetails.Statistics.First(s => s.Title == "Roots").Data);
+                // 360 pixels at 96 dpi are 95.25 mm.
+                Assert.Equal(9.525, Form.pnlImageDetails.Statistics.First(s => s.Title == "Total Root Length").Data, 2);
+                Form.SetImagePanelVisibility(false);
+            });
+        }
+
+        [Fact]
+        public void TubePanelSwitchesWindowsAndAlignsWindow()
+        {
+            Setup(Image("top.png", 150), Image("bottom.png", 100));
+            ProgramFixture.Ui(() =>
+            {
+                Project project = AppEnvironment.CurrentProject;
+                Assert.Equal(1, project.CurrentScan.WindowNumber);
+                TestHelpers.Drag(new PointF(40, 100), new PointF(160, 100));
+
+                ScanImageListBox windows = Form.pnlTubeDetails.lstWindows;
+                Assert.Equal(2, windows.Items.Count);
+                windows.SelectedIndex = 0;
+                TestHelpers.Call(Form.pnlTubeDetails, "lstWindows_SelectedIndexChanged", windows, EventArgs.Empty);
+                Assert.Equal(0, project.CurrentScan.WindowNumber);
+                Assert.Empty(Form.Roots);
+                Assert.True(((Bitmap)Form.RootCanvas.BackgroundImage).GetPixel(200, 150).R < 100);
+
+                windows.SelectedIndex = 1;
+                TestHelpers.Call(Form.pnlTubeDetails, "lstWindows_SelectedIndexChanged", windows, EventArgs.Empty);
+                Assert.Equal(1, project.CurrentScan.WindowNumber);
+                Assert.Single(Form.Roots);
+
+                // Align the lower window: three steps of ten pixels up, then Apply.
+                TestHelpers.WhenShown(() =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Window Alignment" && f.Visible);
+                    if (dialog == null) return false;
+                    WindowAlignment alignment = dialog.Controls.OfType<WindowAlignment>().Single();
+                    for (int i = 0; i < 3; i++)
+                    {
+                        alignment.HandleKeyDown(alignment, new KeyEventArgs(Keys.Up | Keys.Control));
+                    }
+                    alignment.btnApply.PerformClick();
+                    return true;
+                });
+                Form.pnlTubeDetails.btnAlignWindow.PerformClick();
+
+                Scan aligned = project.CurrentScan;
+                Assert.Equal(1, aligned.WindowNumber);
+                Assert.Equal(7.94, aligned.CroppedArea.Top, 2);
+                Assert.Equal(270, aligned.AdjustedImage.Height);
+            });
+        }
+    }
+}
