@@ -212,6 +212,10 @@ namespace RootSnap
                                     // deserializer.
                                     fs = new FileStream(tempFilename, FileMode.Open, FileAccess.Read);
                                     Project p = Project.DeserializeProject(fs);
+                                    // As with the current format, the first tube and its first
+                                    // scan are selected.
+                                    p.CurrentTube = p.Tubes[0];
+                                    p.CurrentScan = p.CurrentTube.Scans[0];
 
                                     AppEnvironment.CurrentProject = p;
                                     if (mnuShowTubePanel.Checked)

@@ -70,6 +70,7 @@ namespace RootSnap.Data
             return Path.Combine(AppEnvironment.GetDefaultFolder(), "Untitled_" + DateTime.Now.ToString("ddMMyyHmmss") + ".rsp");
         }
 
+        [XmlIgnore]
         public bool ChangedSinceLastSave = false;
         [XmlIgnore]
         public Scan CurrentScan = null;

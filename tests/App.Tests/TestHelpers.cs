@@ -159,7 +159,7 @@ namespace App.Tests
         }
 
         /// <summary>
-        /// A blank project with the given images imported through File > Import.
+        /// A blank project, made with File > New, with the given images imported through File > Import.
         /// </summary>
         public static void NewProjectWithImages(params string[] aFiles)
         {
@@ -168,6 +168,7 @@ namespace App.Tests
             Project.UnsavedOriginalImages.Clear();
             Click(form, "mnuFile_New_Click");
             AppEnvironment.SnapToRoot = false;
+            if (aFiles.Length == 0) return;
             ChooseFiles(form.OpenFileDialog, aFiles);
             Click(form, "mnuFileImport_Click");
         }
