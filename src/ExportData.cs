@@ -675,7 +675,7 @@ namespace RootSnap {
 									// checked session, giving both progress phases a maximum.
 									// Half-checked parents have ImageIndex 2 and are still
 									// included; only 0 excludes a node.
-									Scan session = AppEnvironment.CurrentProject.GetScan((int)nTube.Tag - 1, (int)nWindow.Tag - 1, (int)nSession.Tag - 1);
+									Scan session = AppEnvironment.CurrentProject.GetScan((int)nTube.Tag - 1, (int)nSession.Tag - 1, (int)nWindow.Tag - 1);
 									if(session != null) {
 										this.TotalPoints(session.Roots);
 									}
@@ -728,7 +728,7 @@ namespace RootSnap {
 									wOrd++;
 									// Scan lookup takes zero-based numbers, so each one-based node
 									// tag is reduced by one.
-									Scan session = AppEnvironment.CurrentProject.GetScan(tube.TubeNumber, (int)nWindow.Tag - 1, (int)nSession.Tag - 1);
+									Scan session = AppEnvironment.CurrentProject.GetScan(tube.TubeNumber, (int)nSession.Tag - 1, (int)nWindow.Tag - 1);
 									int sOrd = 0;
 									this.sessionTotalRootLength = 0;
 									this.sessionTotalRootVolume = 0;
@@ -952,10 +952,6 @@ namespace RootSnap {
 			}
 
 			#endregion
-			// Finally reset the session number to that it was before.
-			AppEnvironment.CurrentProject.CurrentScan.ScanNumber = currentScan;
-			AppEnvironment.CurrentProject.CurrentScan.WindowNumber = currentWindow;
-			AppEnvironment.CurrentProject.CurrentTube.TubeNumber = currentTube;
 			// The image export loaded other scans, so the scan that was current before is loaded
 			// again.
 			AppEnvironment.CurrentProject.LoadScan(currentTube, currentWindow, currentScan);
@@ -1101,11 +1097,11 @@ namespace RootSnap {
 
 							float parentAngle = 0;
 							if(index == root.Parent.Points.Count - 1) {
-								parentAngle = RootStatistics.InternalStatistics.getRootAngle(AppEnvironment.CurrentProject.CurrentTube.Angle, root.Parent.Points[index - 1], root.Parent.Points[index]);
+								parentAngle = RootStatistics.InternalStatistics.getRootAngle(aTube.Angle, root.Parent.Points[index - 1], root.Parent.Points[index]);
 							} else if(index == 0) {
-								parentAngle = RootStatistics.InternalStatistics.getRootAngle(AppEnvironment.CurrentProject.CurrentTube.Angle, root.Parent.Points[index], root.Parent.Points[index + 1]);
+								parentAngle = RootStatistics.InternalStatistics.getRootAngle(aTube.Angle, root.Parent.Points[index], root.Parent.Points[index + 1]);
 							} else {
-								parentAngle = RootStatistics.InternalStatistics.getRootAngle(AppEnvironment.CurrentProject.CurrentTube.Angle, root.Parent.Points[index - 1], root.Parent.Points[index + 1]);
+								parentAngle = RootStatistics.InternalStatistics.getRootAngle(aTube.Angle, root.Parent.Points[index - 1], root.Parent.Points[index + 1]);
 							}
 
 							// The branch angle is the child's first segment, measured against the

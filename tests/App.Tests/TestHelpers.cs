@@ -59,7 +59,7 @@ namespace App.Tests
                     }
                     catch (TargetInvocationException ex)
                     {
-                        throw ex.InnerException;
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
                     }
                 }
             }
