@@ -344,11 +344,10 @@ namespace RootSnap.Utilities
                 ImageAttributes imageAttributes = new ImageAttributes();
                 imageAttributes.ClearColorMatrix();
                 imageAttributes.SetColorMatrix(new ColorMatrix(ptsArray), ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
-                // Gamma is mirrored around 1.05, so a gamma argument of 1.1 gives an effective
-                // gamma of 1.0.
-                imageAttributes.SetGamma((2.1F - gamma), ColorAdjustType.Bitmap);
+                // Gamma is mirrored around 1, so the neutral 1 stays neutral and a gamma argument
+                // of 1.1 gives an effective gamma of 0.9, a brighter image.
+                imageAttributes.SetGamma((2.0F - gamma), ColorAdjustType.Bitmap);
 
-                GC.WaitForFullGCComplete();
                 Graphics g = Graphics.FromImage(returnValue);
                 g.DrawImage(originalImage, new Rectangle(0, 0, returnValue.Width, returnValue.Height), 0, 0, originalImage.Width, originalImage.Height, GraphicsUnit.Pixel, imageAttributes);
                 g.Flush();
