@@ -362,6 +362,9 @@ namespace RootSnap {
         #region MainForm Events
 
         private void MainForm_Load(object sender, EventArgs e) {
+            // The "(Unlicensed Copy)" item, which leads to the licence request, shows until the
+            // copy is licensed.
+            mnuLicenseKeyNag.Visible = !Settings.Default.Licensed;
             if (Program.splashDialog != null) {
                 if (Program.splashDialog.Visible) {
                     // The splash is only told to close by itself when a license is recorded or the

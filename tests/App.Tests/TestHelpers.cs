@@ -110,10 +110,15 @@ namespace App.Tests
             timer.Interval = 100;
             timer.Tick += delegate
             {
+                // Stopped while the answer runs, since an answer may open a modal window of its own.
+                timer.Stop();
                 if (aTryAnswer())
                 {
-                    timer.Stop();
                     timer.Dispose();
+                }
+                else
+                {
+                    timer.Start();
                 }
             };
             timer.Start();
