@@ -778,7 +778,6 @@ namespace RootSnap
             this.Controls.Add(this.mnuMainMenu);
             this.Controls.Add(this.pnlShowMenuTrigger);
             this.DoubleBuffered = true;
-            this.Enabled = false;
             this.ForeColor = System.Drawing.Color.Black;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.KeyPreview = true;
