@@ -51,9 +51,10 @@ namespace RootSnap.Dialogs.Controls
                     lblValue.BringToFront();
                     lblValue.SendToBack();
                     lblValue.BackColor = Color.Transparent;
-                    // Value height 50 and unit top 50 put the unit directly below the value,
-                    // leaving a gap above the title at 68.
-                    lblValue.Height = 50;
+                    // Value height 55 fits one line of the 32 pt value inside the border (Mono draws no
+                    // text that does not fit); the unit at top 50 lies over its last pixels, leaving a gap
+                    // above the title at 68.
+                    lblValue.Height = 55;
                     lblUOM.Text = aStat.UOM;
                     lblUOM.Visible = true;
                     lblUOM.ForeColor = Color.Black;

@@ -75,7 +75,7 @@ namespace RootSnap.Dialogs.Controls
                 this.BackgroundImage = new Bitmap(buffPanel.Width, buffPanel.Height);
             }
             // buffPanel is never added to this panel; its tiles exist only as this image.
-            buffPanel.DrawToBitmap((Bitmap)this.BackgroundImage, buffPanel.Bounds);
+            DrawWithChildren(buffPanel, (Bitmap)this.BackgroundImage, buffPanel.Bounds);
             // placeholder controls give the scroll area the height of the drawn image
 
             if (this.Controls.Count == 0)
@@ -104,6 +104,29 @@ namespace RootSnap.Dialogs.Controls
             loading = false;
         }
 
+
+        /// <summary>
+        /// Draws the control and then each of its children over it, bottom first, each clipped to
+        /// its own bounds. Mono's DrawToBitmap leaves the children out, which would leave the tiles
+        /// blank.
+        /// </summary>
+        private static void DrawWithChildren(Control aControl, Bitmap aBitmap, Rectangle aBounds)
+        {
+            using (Bitmap own = new Bitmap(Math.Max(aControl.Width, 1), Math.Max(aControl.Height, 1)))
+            using (Graphics g = Graphics.FromImage(aBitmap))
+            {
+                aControl.DrawToBitmap(own, new Rectangle(0, 0, own.Width, own.Height));
+                g.DrawImageUnscaled(own, aBounds.X, aBounds.Y);
+            }
+            for (int i = aControl.Controls.Count - 1; i >= 0; i--)
+            {
+                Control child = aControl.Controls[i];
+                if (child.Visible)
+                {
+                    DrawWithChildren(child, aBitmap, new Rectangle(aBounds.X + child.Left, aBounds.Y + child.Top, child.Width, child.Height));
+                }
+            }
+        }
 
         private void this_Scroll(object sender, ScrollEventArgs e)
         {
