@@ -20,9 +20,7 @@ namespace App.Tests
         {
             AppEnvironment.CurrentProject.LoadScan(aTube, aWindow, aSession);
             Form.UpdateSessionImage(true);
-            Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-            Form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
-            Form.pnlToolbar.UpdateToolbar(true);
+            TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
             TestHelpers.Drag(aPoints);
         }
 

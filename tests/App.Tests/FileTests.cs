@@ -33,9 +33,7 @@ namespace App.Tests
             ProgramFixture.Ui(() =>
             {
                 TestHelpers.NewProjectWithImages(top, bottom);
-                Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-                Form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
-                Form.pnlToolbar.UpdateToolbar(true);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
                 TestHelpers.Drag(new PointF(40, 100), new PointF(160, 100), new PointF(280, 100));
                 Form.CurrentRoot.Alias = "kept";
                 string roots = TracingTests.Describe(Form.Roots);

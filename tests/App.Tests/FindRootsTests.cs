@@ -22,9 +22,7 @@ namespace App.Tests
             ProgramFixture.Ui(() =>
             {
                 TestHelpers.NewProjectWithImages(image);
-                Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-                Form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
-                Form.pnlToolbar.UpdateToolbar(true);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
             });
         }
 

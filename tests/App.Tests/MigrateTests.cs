@@ -22,9 +22,7 @@ namespace App.Tests
             {
                 TestHelpers.NewProjectWithImages(first, second);
                 Project project = AppEnvironment.CurrentProject;
-                Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-                Form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
-                Form.pnlToolbar.UpdateToolbar(true);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
 
                 project.LoadScan(0, 0, 0);
                 Form.UpdateSessionImage(true);

@@ -23,9 +23,7 @@ namespace App.Tests
             ProgramFixture.Ui(() =>
             {
                 TestHelpers.NewProjectWithImages(aImages);
-                Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-                Form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
-                Form.pnlToolbar.UpdateToolbar(true);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
             });
         }
 

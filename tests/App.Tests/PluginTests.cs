@@ -28,9 +28,7 @@ namespace App.Tests
             {
                 MainForm form = Program.MainForm;
                 TestHelpers.NewProjectWithImages(image);
-                form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-                form.pnlToolbar.toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
-                form.pnlToolbar.UpdateToolbar(true);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
                 TestHelpers.Drag(new PointF(150, 150), new PointF(250, 150));
                 Root root = form.CurrentRoot;
 

@@ -45,6 +45,17 @@ namespace App.Tests
         }
 
         /// <summary>
+        /// Picks a working tool on the toolbar, leaving pan and zoom.
+        /// </summary>
+        public static void UseTool(MainToolbarModel.WorkingTools aTool)
+        {
+            MainForm form = Program.MainForm;
+            form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
+            form.pnlToolbar.toolbarModel.WorkingTool = aTool;
+            form.pnlToolbar.UpdateToolbar(true);
+        }
+
+        /// <summary>
         /// Calls a handler of the main window by name, as its control would.
         /// </summary>
         public static object Call(object aTarget, string aMethod, params object[] aArgs)

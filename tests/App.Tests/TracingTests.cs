@@ -30,16 +30,9 @@ namespace App.Tests
             ProgramFixture.Ui(() =>
             {
                 TestHelpers.NewProjectWithImages(image);
-                UseTool(aTool);
+                TestHelpers.UseTool(aTool);
                 Form.RootCanvas.Refresh();
             });
-        }
-
-        private static void UseTool(MainToolbarModel.WorkingTools aTool)
-        {
-            Form.pnlToolbar.toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-            Form.pnlToolbar.toolbarModel.WorkingTool = aTool;
-            Form.pnlToolbar.UpdateToolbar(true);
         }
 
         /// <summary>
@@ -140,7 +133,7 @@ namespace App.Tests
         {
             Setup(MainToolbarModel.WorkingTools.AddPoint);
             Trace(new PointF(40, 150), new PointF(160, 150), new PointF(280, 150), new PointF(380, 150));
-            ProgramFixture.Ui(() => UseTool(MainToolbarModel.WorkingTools.RemovePoint));
+            ProgramFixture.Ui(() => TestHelpers.UseTool(MainToolbarModel.WorkingTools.RemovePoint));
             string after = UndoRedo(() => Trace(new PointF(380, 200), new PointF(380, 150), new PointF(280, 150)));
             Assert.Equal("[(40,150)(160,150)]", after);
 
@@ -153,7 +146,7 @@ namespace App.Tests
         {
             Setup(MainToolbarModel.WorkingTools.AddPoint);
             Trace(new PointF(40, 150), new PointF(120, 150), new PointF(200, 150), new PointF(280, 150), new PointF(360, 150));
-            ProgramFixture.Ui(() => UseTool(MainToolbarModel.WorkingTools.RemovePoint));
+            ProgramFixture.Ui(() => TestHelpers.UseTool(MainToolbarModel.WorkingTools.RemovePoint));
             AppEnvironment.SplitRoots = true;
             try
             {
@@ -171,12 +164,12 @@ namespace App.Tests
         {
             Setup(MainToolbarModel.WorkingTools.AddPoint);
             Trace(new PointF(40, 150), new PointF(160, 150), new PointF(280, 150));
-            ProgramFixture.Ui(() => UseTool(MainToolbarModel.WorkingTools.LockPoints));
+            ProgramFixture.Ui(() => TestHelpers.UseTool(MainToolbarModel.WorkingTools.LockPoints));
             string after = UndoRedo(() => Trace(new PointF(160, 150), new PointF(162, 151)));
             Assert.Equal("[(40,150)(160,150 L)(280,150)]", after);
 
             // A locked point stays when the remove tool passes over it.
-            ProgramFixture.Ui(() => UseTool(MainToolbarModel.WorkingTools.RemovePoint));
+            ProgramFixture.Ui(() => TestHelpers.UseTool(MainToolbarModel.WorkingTools.RemovePoint));
             Trace(new PointF(160, 190), new PointF(160, 150));
             ProgramFixture.Ui(() => Assert.Equal(after, Describe(Form.Roots)));
 
