@@ -183,7 +183,7 @@ namespace RootSnap
                         double newPoint2Distance = 0;
 
                         newPoint = points[euclideanDistances.IndexOf(euclideanDistances.Min())];
-                        newPoint1Distance = GeometryUtil.GetDistance(point2, newPoint);
+                        newPoint1Distance = GeometryUtil.GetDistance(nextPixel, newPoint);
                         // minDistance grows with each accepted step, so later candidates must lie
                         // farther from point1 than the last chosen pixel. This keeps the walk from
                         // turning back.
@@ -196,7 +196,7 @@ namespace RootSnap
                         Bitmap searchBitmap = GraphicsUtil.getRoundBitmapClip(GradientDistribution.SourceImage, new Size(finalPointRangeInPixels, finalPointRangeInPixels), newPoint);
 
                         // A point is only added once the candidate is more than one snap range
-                        // away from point2. Closer candidates just move the search centre on
+                        // away from the root's current end. Closer candidates just move the search centre on
                         // without adding a point, so points end up spaced at least about the snap
                         // range apart.
                         if (newPoint1Distance > finalPointRangeInPixels)

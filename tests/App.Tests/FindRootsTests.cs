@@ -32,16 +32,21 @@ namespace App.Tests
             Setup();
             ProgramFixture.Ui(() =>
             {
-                TestHelpers.Drag(new PointF(150, 150), new PointF(250, 150));
+                TestHelpers.Drag(new PointF(120, 150), new PointF(170, 150), new PointF(220, 150), new PointF(280, 150));
                 TestHelpers.Click(Form.pnlToolbar, "btnDetectGrowth_Click");
                 Root root = Form.Roots.Single();
-                Assert.True(root.Points.Min(p => p.X) < 60, "grew towards the left edge");
-                Assert.True(root.Points.Max(p => p.X) > 340, "grew towards the right edge");
+                // Points are spaced about a snap range (96 pixels here) apart from the ends on.
+                Assert.True(root.Points.Min(p => p.X) < 40, "grew to the left edge");
+                Assert.True(root.Points.Max(p => p.X) > 350, "grew to the right edge");
+                for (int i = 1; i < root.Points.Count; i++)
+                {
+                    Assert.True(root.Points[i].X > root.Points[i - 1].X, "no step back at " + i);
+                }
                 Assert.All(root.Points, p => Assert.InRange(p.Y, 145f, 155f));
 
                 // Undo takes the grown points off again.
                 TestHelpers.Click(Form, "undoToolStripMenuItem_Click");
-                Assert.Equal(new[] { new PointF(150, 150), new PointF(250, 150) }, root.Points);
+                Assert.Equal(new[] { new PointF(120, 150), new PointF(170, 150), new PointF(220, 150), new PointF(280, 150) }, root.Points);
             });
         }
 
