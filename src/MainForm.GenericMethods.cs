@@ -495,12 +495,12 @@ namespace RootSnap
                     {
                         if (exportData.exportedImagesFileName.Length > 0)
                         {
-                            System.Diagnostics.Process.Start("explorer.exe", Path.GetDirectoryName(exportData.exportedDataFileName));
-                            System.Diagnostics.Process.Start(exportData.exportedDataFileName);
+                            Utilities.AppUtil.OpenFile(Path.GetDirectoryName(exportData.exportedDataFileName));
+                            Utilities.AppUtil.OpenFile(exportData.exportedDataFileName);
                         }
                         else
                         {
-                            System.Diagnostics.Process.Start(exportData.exportedDataFileName);
+                            Utilities.AppUtil.OpenFile(exportData.exportedDataFileName);
 
 
                         }
@@ -908,7 +908,7 @@ namespace RootSnap
 
         private void releaseNotesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start(Path.Combine(Application.StartupPath, "ReleaseNotes.txt"));
+            Utilities.AppUtil.OpenFile(Path.Combine(Application.StartupPath, "ReleaseNotes.txt"));
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)

@@ -12,5 +12,21 @@ namespace RootSnap.Utilities
         {
             get { return typeof(AppUtil).Assembly.GetName().Version; }
         }
+
+        /// <summary>
+        /// Opens a file or folder with the desktop's default application. Mono starts no document
+        /// by shell execute, so on Unix it is handed to xdg-open.
+        /// </summary>
+        public static void OpenFile(string aPath)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + aPath + "\"");
+            }
+            else
+            {
+                System.Diagnostics.Process.Start(aPath);
+            }
+        }
     }
 }

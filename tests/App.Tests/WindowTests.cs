@@ -111,8 +111,32 @@ namespace App.Tests
                     Assert.NotEmpty(window.lblInstructions.Text);
                     window.Close();
                 }
-                Assert.True(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ReleaseNotes.txt")).Contains("Version " + AppUtil.AssemblyVersion));
             });
+        }
+
+        [Fact]
+        public void HelpReleaseNotesOpensNotesBesideExe()
+        {
+            // A stand-in xdg-open records what it is asked to open.
+            string folder = TestHelpers.TempFolder();
+            string opened = Path.Combine(folder, "opened.txt");
+            File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            try
+            {
+                ProgramFixture.Ui(() => TestHelpers.Click(Form, "releaseNotesToolStripMenuItem_Click"));
+                ProgramFixture.WaitFor(() => File.Exists(opened) && File.ReadAllText(opened).Length > 0, 10);
+                // The notes are opened beside the running executable, and they ship beside the
+                // program's own build output.
+                Assert.Equal(Path.Combine(Application.StartupPath, "ReleaseNotes.txt"), File.ReadAllText(opened).Trim());
+                Assert.Contains("Version " + AppUtil.AssemblyVersion, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ReleaseNotes.txt")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]
