@@ -12,6 +12,30 @@ namespace App.Tests
     {
         private static MainForm Form { get { return Program.MainForm; } }
 
+        /// <summary>
+        /// What the screen shows of aControl once the pending paints have run.
+        /// </summary>
+        private static Bitmap Screenshot(Control aControl)
+        {
+            Application.DoEvents();
+            Rectangle area = aControl.RectangleToScreen(aControl.ClientRectangle);
+            Bitmap shot = new Bitmap(area.Width, area.Height);
+            using (Graphics g = Graphics.FromImage(shot))
+            {
+                g.CopyFromScreen(area.Location, Point.Empty, area.Size);
+            }
+            return shot;
+        }
+
+        private static int Differences(Bitmap aFirst, Bitmap aSecond)
+        {
+            int count = 0;
+            for (int x = 0; x < aFirst.Width; x++)
+                for (int y = 0; y < aFirst.Height; y++)
+                    if (aFirst.GetPixel(x, y) != aSecond.GetPixel(x, y)) count++;
+            return count;
+        }
+
         [Fact]
         public void ViewMenuAndToolbarTogglesSwitchTheirParts()
         {
@@ -24,9 +48,24 @@ namespace App.Tests
                 bool navigation = Form.RootCanvas.ShowNavWindow;
                 TestHelpers.Click(Form, "mnuView_ShowNavigationBar_Click");
                 Assert.NotEqual(navigation, Form.RootCanvas.ShowNavWindow);
-                bool grid = Form.RootCanvas.ShowGrid;
+                TestHelpers.Click(Form, "mnuView_ShowNavigationBar_Click");
+                Assert.Equal(navigation, Form.RootCanvas.ShowNavWindow);
+
+                // Zoomed in, the navigation window shows the grid; Show Grid redraws it at once.
+                // The window is made to fit the virtual screen, so the navigation window is seen.
+                Rectangle bounds = Form.Bounds;
+                Form.Bounds = new Rectangle(0, 0, 1200, 900);
+                Form.RootCanvas.Zoom = 4;
+                Control thumbnail = (Control)TestHelpers.Field(Form.RootCanvas, "picThumbnail");
+                Bitmap gridShown = Screenshot(thumbnail);
                 TestHelpers.Click(Form, "mnuView_ShowNavigationGrid_Click");
-                Assert.NotEqual(grid, Form.RootCanvas.ShowGrid);
+                Assert.False(Form.RootCanvas.ShowGrid);
+                Bitmap gridHidden = Screenshot(thumbnail);
+                Assert.True(Differences(gridShown, gridHidden) > 100);
+                TestHelpers.Click(Form, "mnuView_ShowNavigationGrid_Click");
+                Assert.Equal(0, Differences(gridShown, Screenshot(thumbnail)));
+                Form.RootCanvas.Zoom = 1;
+                Form.Bounds = bounds;
                 bool snap = Form.RootCanvas.SnapToGrid;
                 TestHelpers.Click(Form, "mnuView_SnapToGrid_Click");
                 Assert.NotEqual(snap, Form.RootCanvas.SnapToGrid);

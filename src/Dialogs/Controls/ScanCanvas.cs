@@ -257,7 +257,7 @@ namespace RootSnap.Dialogs.Controls
         private double oldZoom = 0;
         public TransparentPanel selectedArea;
         public bool SnapToGrid = true;
-        public bool ShowGrid = true;
+        private bool mShowGrid = true;
         #region "Handle Multi-Touch Zoom"
         Point cursorPos = new Point();
         Point lastMovePoint = Point.Empty;
@@ -337,6 +337,21 @@ namespace RootSnap.Dialogs.Controls
             {
                 mShowNavWindow = value;
                 pnlPreview.Visible = mShowNavWindow;
+            }
+        }
+        /// <summary>
+        /// Getter/setter for the grid on the navigation window, which is redrawn at once
+        /// </summary>
+        public bool ShowGrid
+        {
+            get
+            {
+                return mShowGrid;
+            }
+            set
+            {
+                mShowGrid = value;
+                picThumbnail.Invalidate();
             }
         }
         #endregion
