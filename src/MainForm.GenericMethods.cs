@@ -271,11 +271,12 @@ namespace RootSnap
                             {
                                 MessageBox.Show("Error parsing user initials from ICAP file name.\n\nThe correct ICAP syntax is...\n [project]_T[tube]_L[window]_[date]_[time]_[session]_[user].[extension]\n\nFor example a file could be named: PROJECTX_T001_L002_20.06.08_045021PM_011_BMS.JPG", "Error parsing ICAP filename");
                                 // On a parse failure the image goes one tube, window and session
-                                // past the current selection. Any experiment and user already read
-                                // before the failure are kept.
-                                tube = RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber + 1;
-                                win = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber + 1;
-                                sesh = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber + 1;
+                                // past the current selection: these numbers are one-based, so the
+                                // current ones + 2. Any experiment and user already read before
+                                // the failure are kept.
+                                tube = RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber + 2;
+                                win = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber + 2;
+                                sesh = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber + 2;
                             }
                         }
                         else if (winrhizoFormatSatisfied)
@@ -326,18 +327,18 @@ namespace RootSnap
                             catch
                             {
                                 MessageBox.Show("Error parsing user initials from WinRhizo file name.\n\nThe correct WinRhizo syntax is...\n [session]_[project]_T[tube]_L[window]_[date]_[time]_[user].[extension]\n\nFor example a file could be named: 011_PROJECTX_T001_L002_20.06.08_045021PM_BMS.JPG", "Error parsing WinRhizo filename");
-                                tube = RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber + 1;
-                                win = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber + 1;
-                                sesh = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber + 1;
+                                tube = RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber + 2;
+                                win = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber + 2;
+                                sesh = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber + 2;
                             }
                         }
                         else
                         {
                             // Seven parts that fit neither layout get the same fallback numbering
                             // as a failed parse.
-                            tube = RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber + 1;
-                            win = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber + 1;
-                            sesh = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber + 1;
+                            tube = RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber + 2;
+                            win = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber + 2;
+                            sesh = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber + 2;
                         }
 
                         s = new Scan();

@@ -427,6 +427,7 @@ namespace RootSnap.Data
         {
             aScan.SourceImagePhysicalSizeInMM = Size.Empty;
             aScan.OriginalImage = new Bitmap(aOriginalImagePath);
+            SetDefaultResolution(aScan.OriginalImage);
             aScan.DPI = new SizeF(aScan.OriginalImage.HorizontalResolution, aScan.OriginalImage.VerticalResolution);
             aScan.CroppedImagePhysicalSizeInMM = aScan.SourceImagePhysicalSizeInMM;
 
@@ -435,6 +436,18 @@ namespace RootSnap.Data
             if (!Project.UnsavedOriginalImages.ContainsKey(aScan.ID))
             {
                 Project.UnsavedOriginalImages.Add(aScan.ID, aOriginalImagePath);
+            }
+        }
+
+        /// <summary>
+        /// An image file that carries no resolution counts as 96 DPI, as Windows' GDI+ reports it;
+        /// Mono's libgdiplus reports 0.
+        /// </summary>
+        private static void SetDefaultResolution(Bitmap aImage)
+        {
+            if (aImage.HorizontalResolution == 0 || aImage.VerticalResolution == 0)
+            {
+                aImage.SetResolution(96, 96);
             }
         }
 
@@ -524,6 +537,7 @@ namespace RootSnap.Data
                         try
                         {
                             aScan.OriginalImage = new Bitmap(Project.UnsavedOriginalImages[aScan.ID]);
+                            SetDefaultResolution(aScan.OriginalImage);
                             lSucceeded = true;
                         }
                         catch (Exception)

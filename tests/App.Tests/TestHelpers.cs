@@ -26,7 +26,8 @@ namespace App.Tests
         }
 
         /// <summary>
-        /// A light soil-coloured image crossed by a dark horizontal root of the given width.
+        /// A light soil-coloured image crossed by a dark horizontal root of the given width, saved
+        /// as a JPEG with no resolution where aName ends in .jpg, else as a PNG.
         /// </summary>
         public static string MakeRootImage(string aFolder, string aName, int aLineY, int aLineWidth)
         {
@@ -39,7 +40,7 @@ namespace App.Tests
                 {
                     g.FillRectangle(root, 0, aLineY - aLineWidth / 2, 400, aLineWidth);
                 }
-                bitmap.Save(path, ImageFormat.Png);
+                bitmap.Save(path, aName.EndsWith(".jpg") ? ImageFormat.Jpeg : ImageFormat.Png);
             }
             return path;
         }
