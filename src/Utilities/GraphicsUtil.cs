@@ -333,6 +333,13 @@ namespace RootSnap.Utilities
 
             if (originalImage != null)
             {
+                // Mono's libgdiplus wraps a channel that the offset pushes below 0 round to the top
+                // instead of stopping it at 0, as Windows' GDI+ does. Darkening therefore adds the
+                // amount to the inverted image, where a channel stops at 255, and inverts back.
+                if (brightness < 1)
+                {
+                    return InvertImage(AdjustGamma(InvertImage(AdjustGamma(originalImage, 1, contrast, gamma)), 2 - brightness, 1, 1));
+                }
                 returnValue = (Bitmap)originalImage.Clone();
                 float[][] ptsArray ={
                         new float[] {contrast, 0, 0, 0, 0},

@@ -73,6 +73,24 @@ namespace App.Tests
         }
 
         [Fact]
+        public void BrightnessBelowOneStopsDarkChannelsAtZero()
+        {
+            string image = TestHelpers.MakeRootImage(TestHelpers.TempFolder(), "darken.png", 150, 8);
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.NewProjectWithImages(image);
+                // The root pixel (60, 40, 25) loses 0.15 x 255 in each channel.
+                Adjust("btnBrightness_Click", p => PickPreview(p, "picPreviewImage1"));
+                Scan scan = AppEnvironment.CurrentProject.CurrentScan;
+                Assert.Equal(0.85f, scan.Brightness, 3);
+                Color root = scan.AdjustedImage.GetPixel(10, 150);
+                Assert.InRange(root.R, 20, 23);
+                Assert.InRange(root.G, 0, 3);
+                Assert.Equal(0, root.B);
+            });
+        }
+
+        [Fact]
         public void EstimateRootShareFollowsSoilColourAndThreshold()
         {
             // An 8 pixel dark root across a 400 by 300 light image: 3200 of 120000 pixels.
