@@ -125,25 +125,47 @@ namespace App.Tests
                 Assert.Single(Form.Roots);
 
                 // Align the lower window: three steps of ten pixels up, then Apply.
-                TestHelpers.WhenShown(() =>
+                Point start = Align(alignment =>
                 {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Window Alignment" && f.Visible);
-                    if (dialog == null) return false;
-                    WindowAlignment alignment = dialog.Controls.OfType<WindowAlignment>().Single();
                     for (int i = 0; i < 3; i++)
                     {
                         alignment.HandleKeyDown(alignment, new KeyEventArgs(Keys.Up | Keys.Control));
                     }
                     alignment.btnApply.PerformClick();
-                    return true;
                 });
-                Form.pnlTubeDetails.btnAlignWindow.PerformClick();
+                Assert.Equal(Point.Empty, start);
 
                 Scan aligned = project.CurrentScan;
                 Assert.Equal(1, aligned.WindowNumber);
                 Assert.Equal(7.94, aligned.CroppedArea.Top, 2);
                 Assert.Equal(270, aligned.AdjustedImage.Height);
+
+                // Opened again, the dialog starts from the saved alignment, which Apply and Cancel keep.
+                Assert.Equal(new Point(0, 30), Align(alignment => alignment.btnApply.PerformClick()));
+                Align(alignment => alignment.btnCancel.PerformClick());
+                Assert.Equal(7.94, project.CurrentScan.CroppedArea.Top, 2);
+                Assert.Equal(270, project.CurrentScan.AdjustedImage.Height);
             });
+        }
+
+        /// <summary>
+        /// Opens Align Window... from the tube panel, runs aInDialog in the dialog and returns the
+        /// lower image's offset that the dialog started from.
+        /// </summary>
+        private static Point Align(Action<WindowAlignment> aInDialog)
+        {
+            Point start = Point.Empty;
+            TestHelpers.WhenShown(() =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Window Alignment" && f.Visible);
+                if (dialog == null) return false;
+                WindowAlignment alignment = dialog.Controls.OfType<WindowAlignment>().Single();
+                start = alignment.bottomOffset;
+                aInDialog(alignment);
+                return true;
+            });
+            Form.pnlTubeDetails.btnAlignWindow.PerformClick();
+            return start;
         }
     }
 }

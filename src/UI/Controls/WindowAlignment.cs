@@ -244,7 +244,10 @@ namespace RootSnap.UI.Controls
 
             Scan.LoadAdjustedImage(aTopScan, AppEnvironment.CurrentProject.Filename);
 
-            // make sure we re-load the entire image for alignment
+            // make sure we re-load the entire image for alignment, keeping the saved crop and
+            // offset to start from and to give back
+            CropData tempCrop = aBottomScan.CroppedArea;
+            PointF tempOffset = aBottomScan.ImageOffset;
             aBottomScan.CroppedArea = new CropData();
             aBottomScan.ImageOffset = new PointF(0, 0);
 
@@ -259,12 +262,10 @@ namespace RootSnap.UI.Controls
             originalTopImage = aTopScan.AdjustedImage;
             topImage = originalTopImage;
 
-            // bottom image will load already-cropped
-            CropData tempCrop = aBottomScan.CroppedArea;
-            aBottomScan.CroppedArea = new CropData(); 
             originalBottomImage = aBottomScan.AdjustedImage;
             bottomImage = originalBottomImage;
             aBottomScan.CroppedArea = tempCrop; 
+            aBottomScan.ImageOffset = tempOffset;
 
             trkTransparency.Value = trkTransparency.Maximum / 2;
             trkTransparency.Visible = true; 
