@@ -348,6 +348,19 @@ namespace RootSnap
                                                     projS.RootsOffset = oldS.RootsOffset;
                                                     projS.ImageOffset = oldS.ImageOffset;
                                                     projS.ID = oldS.ID;
+                                                    projS.Created = oldS.Created;
+                                                    projS.User = oldS.User;
+                                                    projS.Experiment = oldS.Experiment;
+                                                    projS.Threshold = oldS.Threshold;
+                                                    projS.SoilRootRatio = oldS.SoilRootRatio;
+                                                    projS.Contrast = oldS.Contrast;
+                                                    projS.Brightness = oldS.Brightness;
+                                                    projS.Gamma = oldS.Gamma;
+                                                    projS.DarkSoil = oldS.DarkSoil;
+                                                    projS.CroppedArea = new CropData(oldS.CroppedArea.Left, oldS.CroppedArea.Top, oldS.CroppedArea.Right, oldS.CroppedArea.Bottom);
+                                                    projS.CroppedImagePhysicalSizeInMM = oldS.CroppedImagePhysicalSizeInMM;
+                                                    projS.SourceImagePhysicalSizeInMM = oldS.SourceImagePhysicalSizeInMM;
+                                                    projS.DPI = oldS.DPI;
 
                                                     projT.Scans.Add(projS);
                                                     numScans++;

@@ -72,6 +72,11 @@ namespace App.Tests
             RootSnap.Data.Deprecated.Window window = new RootSnap.Data.Deprecated.Window();
             RootSnap.Data.Deprecated.Scan session = new RootSnap.Data.Deprecated.Scan();
             session.Roots.Add(new Root(null, 1, new List<PointF> { new PointF(40, 150), new PointF(160, 150) }, Color.Red));
+            session.Created = new DateTime(2019, 5, 4, 10, 30, 0);
+            session.User = "BMS";
+            // 400 by 300 pixels at 150 dpi.
+            session.DPI = new SizeF(150, 150);
+            session.CroppedImagePhysicalSizeInMM = new SizeF(67.73f, 50.8f);
             window.Sessions.Add(session);
             tube.Windows.Add(window);
             old.Tubes.Add(tube);
@@ -100,6 +105,11 @@ namespace App.Tests
                 Assert.Equal("[(40,150)(160,150)]", TracingTests.Describe(Form.Roots));
                 Assert.True(project.CurrentScan.AdjustedImage.GetPixel(200, 150).R < 100);
                 Assert.True(CompressionUtil.FileExists("RootData.xml", file));
+                Assert.Equal(session.Created, project.CurrentScan.Created);
+                Assert.Equal("BMS", project.CurrentScan.User);
+                Assert.Equal(new SizeF(150, 150), project.CurrentScan.DPI);
+                // 120 pixels at 150 dpi are 20.32 mm.
+                Assert.Equal(20.32, RootSnap.Utilities.RootStatistics.InternalStatistics.GetRootDetailTotals(Form.Roots[0], project.CurrentScan).Length, 2);
             });
         }
 
