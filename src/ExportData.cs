@@ -846,7 +846,7 @@ namespace RootSnap {
 											// <project>_T001_L002_<created>_003_<user>.png.
 											AppEnvironment.CurrentProject.LoadScan(tube.TubeNumber, session.WindowNumber, session.ScanNumber);
 											if(session != null && session.AdjustedImage != null) {
-												session.AdjustedImage.Save(exportFileName);
+												session.AdjustedImage.Save(exportFileName, System.Drawing.Imaging.ImageFormat.Png);
 												imagesExported.Add(Path.GetFileName(exportFileName));
 											}
 										}

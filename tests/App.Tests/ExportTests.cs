@@ -48,7 +48,7 @@ namespace App.Tests
             for (int t = 1; t <= 2; t++)
                 for (int w = 1; w <= 2; w++)
                     for (int s = 1; s <= 2; s++)
-                        images.Add(TestHelpers.MakeRootImage(folder, string.Format("EXP_T00{0}_L00{1}_20.06.08_045021PM_00{2}_BMS.png", t, w, s), 150, 8));
+                        images.Add(TestHelpers.MakeRootImage(folder, string.Format("EXP_T00{0}_L00{1}_20.06.08_045021PM_00{2}_BMS.jpg", t, w, s), 150, 8));
             string csv = Path.Combine(folder, "out", "export.csv");
 
             ProgramFixture.Ui(() =>
@@ -103,7 +103,10 @@ namespace App.Tests
                 Assert.Equal(5, points.Count);
                 Assert.Equal(new[] { second.ID.ToString("n"), "2.54" }, points.Where(r => r[9] != "null").Select(r => new[] { r[3], r[9] }).Single());
 
-                Assert.Equal(8, Directory.GetFiles(Path.GetDirectoryName(csv), "EXP_T00*.png").Length);
+                // The images of this unsaved project, imported from JPEGs, are exported as PNGs.
+                string[] exported = Directory.GetFiles(Path.GetDirectoryName(csv), "EXP_T00*.png");
+                Assert.Equal(8, exported.Length);
+                Assert.All(exported, f => Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(f).Take(4)));
                 Assert.Equal(0, project.CurrentTube.TubeNumber);
                 Assert.Equal(0, project.CurrentScan.WindowNumber);
                 Assert.Equal(0, project.CurrentScan.ScanNumber);

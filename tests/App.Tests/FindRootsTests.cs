@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using RootSnap;
 using RootSnap.Data;
 using RootSnap.Utilities;
@@ -33,8 +34,11 @@ namespace App.Tests
             ProgramFixture.Ui(() =>
             {
                 TestHelpers.Drag(new PointF(120, 150), new PointF(170, 150), new PointF(220, 150), new PointF(280, 150));
-                TestHelpers.Click(Form.pnlToolbar, "btnDetectGrowth_Click");
                 Root root = Form.Roots.Single();
+                // A right click on the wand opens its menu and grows nothing; a left click grows.
+                TestHelpers.Call(Form.pnlToolbar, "btnDetectGrowth_Click", Form.pnlToolbar, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+                Assert.Equal(4, root.Points.Count);
+                TestHelpers.Call(Form.pnlToolbar, "btnDetectGrowth_Click", Form.pnlToolbar, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
                 // Points are spaced about a snap range (96 pixels here) apart from the ends on.
                 Assert.True(root.Points.Min(p => p.X) < 40, "grew to the left edge");
                 Assert.True(root.Points.Max(p => p.X) > 350, "grew to the right edge");

@@ -1165,6 +1165,8 @@ namespace RootSnap.Dialogs.MainForm.Controls {
     }
 
     private void btnDetectGrowth_Click(object sender, EventArgs e) {
+      // A right click opens the button's menu and grows nothing.
+      if (e is MouseEventArgs && ((MouseEventArgs)e).Button != MouseButtons.Left) return;
       Program.MainForm.FindRoots();
     }
     #endregion
