@@ -902,33 +902,41 @@ namespace RootSnap {
 			writer.WriteLine(DateTime.Now.ToString() + "," + aboutDialog.ProductName + "," + AppUtil.AssemblyVersion);
 			writer.Write("\r\n\r\n");
 
-			writer.WriteLine(String.Join(",", tubeResults.Fields));
-			foreach(string[] row in tubeResults.Data) {
-				writer.WriteLine(String.Join(",", row));
+			if(tubeResults.Fields != null) {
+				writer.WriteLine(String.Join(",", tubeResults.Fields));
+				foreach(string[] row in tubeResults.Data) {
+					writer.WriteLine(String.Join(",", row));
+				}
 			}
 			writer.Write("\r\n\r\n");
 
-			writer.WriteLine(String.Join(",", windowResults.Fields));
-			foreach(string[] row in windowResults.Data) {
-				writer.WriteLine(String.Join(",", row));
+			if(windowResults.Fields != null) {
+				writer.WriteLine(String.Join(",", windowResults.Fields));
+				foreach(string[] row in windowResults.Data) {
+					writer.WriteLine(String.Join(",", row));
+				}
 			}
 			writer.Write("\r\n\r\n");
 
-			writer.WriteLine(String.Join(",", sessionResults.Fields));
-			foreach(string[] row in sessionResults.Data) {
-				writer.WriteLine(String.Join(",", row));
+			if(sessionResults.Fields != null) {
+				writer.WriteLine(String.Join(",", sessionResults.Fields));
+				foreach(string[] row in sessionResults.Data) {
+					writer.WriteLine(String.Join(",", row));
+				}
 			}
 			writer.Write("\r\n\r\n");
 
-			writer.WriteLine(String.Join(",", rootResults.Fields));
-			foreach(string[] row in rootResults.Data) {
-				writer.WriteLine(String.Join(",", row));
+			if(rootResults.Fields != null) {
+				writer.WriteLine(String.Join(",", rootResults.Fields));
+				foreach(string[] row in rootResults.Data) {
+					writer.WriteLine(String.Join(",", row));
+				}
 			}
 			writer.Write("\r\n\r\n");
 
-			// Fields is null when no point field is checked, which is the default while
-			// defaultPointFields is empty. The table is then left out, but the blank lines still
-			// follow.
+			// Fields is null when no field of a table is checked, which is the default for points
+			// while defaultPointFields is empty. The table is then left out, but the blank lines
+			// still follow.
 			if(pointResults.Fields != null) {
 				writer.WriteLine(String.Join(",", pointResults.Fields));
 				foreach(string[] row in pointResults.Data) {
@@ -1090,9 +1098,9 @@ namespace RootSnap {
 						}
 						if(index == -1) {
 							branchAngle = 0;
-							// This clears the parent link on the project's own root, not on the
-							// clone. The row still lists the parent GUID read above.
-							root.Parent = null;
+							// The parent link is cleared on the clone only; the project's own root
+							// keeps it, and the row still lists the parent GUID read above.
+							tmpRoot.Parent = null;
 						} else {
 
 							float parentAngle = 0;
@@ -1140,8 +1148,8 @@ namespace RootSnap {
 					#endregion
 
 					// The column order must match rootFields, because the selected field indices
-					// address both arrays. Embedded double quotes in the alias are doubled.
-					this.exportedRoots.Add(new string[20] { aTube.ID.ToString("n"), string.Format("{0}", aTubeOrd), string.Format("{0}", aWindowOrd), aSession.ID.ToString("n"), string.Format("{0}", aSessionOrd), aSession.Created.ToString(), parentGuid, root.GUID.ToString("n"), Root.GetOrdinal(aSession.Roots, root), root.Alias.Replace("\"", "\"\""), root.Status, rootLength.ToString(), rootDiameter.ToString(), rootArea.ToString(), rootVolume.ToString(), rootAngle.ToString(), branchAngle.ToString(), root.Roots.Count.ToString(), startTipAngle.ToString(), endTipAngle.ToString() });
+					// address both arrays. The alias is quoted, with embedded double quotes doubled.
+					this.exportedRoots.Add(new string[20] { aTube.ID.ToString("n"), string.Format("{0}", aTubeOrd), string.Format("{0}", aWindowOrd), aSession.ID.ToString("n"), string.Format("{0}", aSessionOrd), aSession.Created.ToString(), parentGuid, root.GUID.ToString("n"), Root.GetOrdinal(aSession.Roots, root), "\"" + root.Alias.Replace("\"", "\"\"") + "\"", root.Status, rootLength.ToString(), rootDiameter.ToString(), rootArea.ToString(), rootVolume.ToString(), rootAngle.ToString(), branchAngle.ToString(), root.Roots.Count.ToString(), startTipAngle.ToString(), endTipAngle.ToString() });
 
 					// Child roots are exported after their parent's row, and their counts are
 					// added, so totalRoots covers the whole subtree.

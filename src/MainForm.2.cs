@@ -52,11 +52,12 @@ namespace RootSnap
                 {
                     if (RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber > 0)
                     {
-                        // The loop runs ScanNumber times but ignores i. Each pass asks the project
-                        // for the previous scan of the current window.
+                        // Each pass draws one earlier scan i of the current window, newest first; a
+                        // session the window lacks is skipped.
                         for (int i = RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.ScanNumber - 1; i > -1; i--)
                         {
-                            Scan s = RootSnap.Data.AppEnvironment.CurrentProject.GetPreviousScanForCurrentWindow();
+                            Scan s = RootSnap.Data.AppEnvironment.CurrentProject.GetScan(RootSnap.Data.AppEnvironment.CurrentProject.CurrentTube.TubeNumber, i, RootSnap.Data.AppEnvironment.CurrentProject.CurrentScan.WindowNumber);
+                            if (s == null) continue;
                             foreach (Root r in s.Roots)
                             {
                                 DrawRoot(e.Graphics, r, s);

@@ -218,6 +218,7 @@ namespace RootSnap
 
                             Color color = GradientDistribution.SourceImage.GetPixel((int)newPoint.X, (int)newPoint.Y);
 
+                            searchBitmap.Dispose();
                             searchBitmap = GraphicsUtil.getRoundBitmapClip(GradientDistribution.SourceImage, new Size(finalPointRangeInPixels, finalPointRangeInPixels), newPoint);
 
                             GraphicsUtil.SnapToPointStatistics stats = GraphicsUtil.GetSnapToPointStatistics(searchBitmap,  new Color[]{ColorSpaceHelper.LabtoColor(rootMixedColor)});
@@ -271,6 +272,7 @@ namespace RootSnap
                         }
                         else
                         {
+                            searchBitmap.Dispose();
                             pointsToCheck = newPoint;
                         }
 

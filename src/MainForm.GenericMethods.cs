@@ -97,9 +97,10 @@ namespace RootSnap
             {
                 Program.SetAppTaskProgress("Saving Project", 5);
 
-                // The existing file is copied to the new name first, overwriting any file already
-                // there, and then saved over. This suggests Save updates the file in place.
-                if (File.Exists(RootSnap.Data.AppEnvironment.CurrentProject.Filename))
+                // The existing file is copied to a new name first, overwriting any file already
+                // there, and then saved over. This suggests Save updates the file in place. A file
+                // kept under its own name is saved over as it is.
+                if (File.Exists(RootSnap.Data.AppEnvironment.CurrentProject.Filename) && Path.GetFullPath(RootSnap.Data.AppEnvironment.CurrentProject.Filename) != Path.GetFullPath(saveProject.FileName))
                 {
                     File.Copy(RootSnap.Data.AppEnvironment.CurrentProject.Filename, saveProject.FileName, true);
                 }

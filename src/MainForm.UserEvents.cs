@@ -212,6 +212,8 @@ namespace RootSnap
                                     // deserializer.
                                     fs = new FileStream(tempFilename, FileMode.Open, FileAccess.Read);
                                     Project p = Project.DeserializeProject(fs);
+                                    fs.Close();
+                                    File.Delete(tempFilename);
                                     // As with the current format, the first tube and its first
                                     // scan are selected.
                                     p.CurrentTube = p.Tubes[0];
@@ -433,9 +435,11 @@ namespace RootSnap
                                     }
                                     catch (Exception ex)
                                     {
-                                        //Revert...
+                                        //Revert... the original is put back from its backup
+                                        //first, as it may already have been deleted.
                                         if (File.Exists(projectFilename))
                                         {
+                                            File.Copy(projectFilename, convertedRSPFile, true);
                                             File.Delete(projectFilename);
                                         }
                                         throw ex;

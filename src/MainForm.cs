@@ -329,7 +329,10 @@ namespace RootSnap {
                 
                 foreach ( string lText in ((ToolStripComboBox)aMenuItem).Items)
                 {
-                    lTest = this.CreateGraphics().MeasureString(lText, aMenuItem.Font).Width;
+                    using (Graphics g = this.CreateGraphics())
+                    {
+                        lTest = g.MeasureString(lText, aMenuItem.Font).Width;
+                    }
                     if (lTest > lNew)
                     {
                         lNew = lTest;
@@ -346,7 +349,10 @@ namespace RootSnap {
                 aMenuItem.AutoSize = false;
                 // The width fits MaxLength zeros plus 15%. For a MaxLength of 4 the string "0000"
                 // is measured. Turning AutoSize off keeps the width from being reset.
-                aMenuItem.Width = (int)((float)(this.CreateGraphics().MeasureString("".PadLeft(((ToolStripTextBox)aMenuItem).MaxLength, '0'), aMenuItem.Font).Width * 1.15f)); 
+                using (Graphics g = this.CreateGraphics())
+                {
+                    aMenuItem.Width = (int)((float)(g.MeasureString("".PadLeft(((ToolStripTextBox)aMenuItem).MaxLength, '0'), aMenuItem.Font).Width * 1.15f));
+                }
             }
         }
 

@@ -446,18 +446,28 @@ namespace RootSnap
                     "</report>";
 
                 // Escaping lets the HTML and XML text, including angle brackets and the stack
-                // trace, travel as query string values.
+                // trace, travel as form values.
                 lEmailMsg = Uri.EscapeDataString(lEmailMsg);
                 lXMLMsg = Uri.EscapeDataString(lXMLMsg);
 
-                System.Net.WebRequest lReq = System.Net.WebRequest.Create("http://www.rootvendor.example/Software/CI-690/Licenses/CGI/logerror.php?msg=" + lEmailMsg + "&xml=" + lXMLMsg);
+                System.Net.WebRequest lReq = System.Net.WebRequest.Create("https://www.rootvendor.example/Software/CI-690/Licenses/CGI/logerror.php");
                 // Up to five seconds can be spent waiting on the UI thread before giving up.
                 lReq.Timeout = 5000;
-                System.Net.WebResponse result = lReq.GetResponse();
-                System.IO.Stream rstream = result.GetResponseStream();
-                System.IO.StreamReader sr = new System.IO.StreamReader(rstream);
-                string sss = sr.ReadToEnd();
-                if (!sss.Contains("sent")) { }
+                // The licence key and report go encrypted in the request body, not in the URL.
+                lReq.Method = "POST";
+                lReq.ContentType = "application/x-www-form-urlencoded";
+                byte[] lBody = System.Text.Encoding.UTF8.GetBytes("msg=" + lEmailMsg + "&xml=" + lXMLMsg);
+                using (System.IO.Stream lRequestStream = lReq.GetRequestStream())
+                {
+                    lRequestStream.Write(lBody, 0, lBody.Length);
+                }
+                using (System.Net.WebResponse result = lReq.GetResponse())
+                using (System.IO.Stream rstream = result.GetResponseStream())
+                using (System.IO.StreamReader sr = new System.IO.StreamReader(rstream))
+                {
+                    string sss = sr.ReadToEnd();
+                    if (!sss.Contains("sent")) { }
+                }
             }
             catch (Exception)
             {
@@ -499,13 +509,23 @@ namespace RootSnap
                 lEmailMsg = Uri.EscapeDataString(lEmailMsg);
                 lXMLMsg = Uri.EscapeDataString(lXMLMsg);
 
-                System.Net.WebRequest lReq = System.Net.WebRequest.Create("http://www.rootvendor.example/Software/CI-690/Licenses/CGI/report.php?msg=" + lEmailMsg + "&xml=" + lXMLMsg);
+                System.Net.WebRequest lReq = System.Net.WebRequest.Create("https://www.rootvendor.example/Software/CI-690/Licenses/CGI/report.php");
                 lReq.Timeout = 5000;
-                System.Net.WebResponse result = lReq.GetResponse();
-                System.IO.Stream rstream = result.GetResponseStream();
-                System.IO.StreamReader sr = new System.IO.StreamReader(rstream);
-                string sss = sr.ReadToEnd();
-                if (!sss.Contains("sent")) { }
+                // The licence key and report go encrypted in the request body, not in the URL.
+                lReq.Method = "POST";
+                lReq.ContentType = "application/x-www-form-urlencoded";
+                byte[] lBody = System.Text.Encoding.UTF8.GetBytes("msg=" + lEmailMsg + "&xml=" + lXMLMsg);
+                using (System.IO.Stream lRequestStream = lReq.GetRequestStream())
+                {
+                    lRequestStream.Write(lBody, 0, lBody.Length);
+                }
+                using (System.Net.WebResponse result = lReq.GetResponse())
+                using (System.IO.Stream rstream = result.GetResponseStream())
+                using (System.IO.StreamReader sr = new System.IO.StreamReader(rstream))
+                {
+                    string sss = sr.ReadToEnd();
+                    if (!sss.Contains("sent")) { }
+                }
             }
             catch (Exception)
             {

@@ -383,7 +383,8 @@ namespace RootSnap.Data
                 List<Root> roots = Root.FindRootsByID(aRoots, r.GUID);
                 if (roots.Count > 1)
                 {
-                    foreach (Root r2 in roots)
+                    // The first copy is the original and stays.
+                    foreach (Root r2 in roots.Skip(1))
                     {
                         if (r2.Parent == null)
                         {
@@ -394,8 +395,9 @@ namespace RootSnap.Data
             }
             foreach (Root r3 in rootsWithSameGuid)
             {
-                //when we remove a root, recursively remove all of the roots that it contains
-                Root.RemoveRoot(aRoots, r3);
+                //when we remove a root, all of the roots that it contains go with it; the copy
+                //itself is removed, not every root with its GUID
+                aRoots.Remove(r3);
             }
         }
 
@@ -465,9 +467,8 @@ namespace RootSnap.Data
                 foreach (Root.DockToPointResult rdpr1 in dockToPoints)
                 {
                     // With more than one candidate, a later candidate replaces the current one if
-                    // it is no farther or no deeper. Either test is enough, so a later entry
-                    // usually wins over an earlier one.
-                    if (closestPoint == null || rdpr1.Distance <= closestPoint.Distance || rdpr1.ParentCount <= closestPoint.ParentCount)
+                    // it is nearer, or as near and no deeper.
+                    if (closestPoint == null || rdpr1.Distance < closestPoint.Distance || (rdpr1.Distance == closestPoint.Distance && rdpr1.ParentCount <= closestPoint.ParentCount))
                     {
                         closestPoint = rdpr1;
                     }
@@ -844,10 +845,10 @@ namespace RootSnap.Data
                         {
                             results.Root.Points.RemoveRange(0, results.PointIndex + 1);
                         }
-                        // Compares against the shortened list. Removing the head also removes the
-                        // first point, which is shared with the parent, so the root can no longer
-                        // hang off its parent and is moved to the main root list.
-                        if (results.PointIndex >= results.Root.Points.Count() - 1 || results.PointIndex == 0)
+                        // A tail trim leaves exactly PointIndex points. Any other count means the
+                        // head went, with the first point, which is shared with the parent, so the
+                        // root can no longer hang off its parent and is moved to the main root list.
+                        if (results.Root.Points.Count() != results.PointIndex)
                         {
                             if (results.Root.Parent != null) 
                             {
@@ -873,18 +874,18 @@ namespace RootSnap.Data
                         List<PointData> newPointData = new List<PointData>();
                         List<PointF> newPointCollection = new List<PointF>();
                         newPointCollection.AddRange(results.Root.Points.GetRange(results.PointIndex + 1, results.Root.Points.Count - 1 - results.PointIndex));
-                        // This is the same list object, not a copy, so after the split both roots
-                        // hold one shared PointData list.
-                        newPointData = results.Root.PointData;
+                        // The new root gets copies of the point data, so the two halves do not
+                        // share one list or its entries.
+                        newPointData = results.Root.PointData.ConvertAll(x => (PointData)x.Clone());
 
                         results.Root.Points.RemoveRange(results.PointIndex, results.Root.Points.Count - results.PointIndex);
 
                         //now take a snapshot so we know the result
                         List<Root> undoRootsAfter = new List<Root>();
                         undoRootsAfter.Add((Root)results.Root.Clone());
-                        // The new root is numbered from the list that was searched. It is added to
-                        // aAllRoots as a top-level root even if the original had a parent.
-                        Root rootCont = new Root(null, Root.GetNextID(aRoots), new List<PointF>(), results.Root.Color);
+                        // The new root is numbered from all roots. It is added to aAllRoots as a
+                        // top-level root even if the original had a parent.
+                        Root rootCont = new Root(null, Root.GetNextID(aAllRoots), new List<PointF>(), results.Root.Color);
                         rootCont.Points.AddRange(newPointCollection);
                         rootCont.Alias = results.Root.Alias;
                         rootCont.PointData = newPointData;
@@ -1080,7 +1081,7 @@ namespace RootSnap.Data
                             // not serialized and can be out of date after loading.
                             r2.Parent = aRoots[i];
                         }
-                        Root.CleanRoots(aRoots[i].Roots);
+                        Root.CleanRoots(aRoots[i].Roots, aDeleteSinglePoints);
                     }
                 }
             }
@@ -1272,7 +1273,7 @@ namespace RootSnap.Data
             try
             {
                 Bitmap bmap = (Bitmap)aUserControl.BackgroundImage;
-                Bitmap bmap2 = new Bitmap(sampleHeight, sampleWidth);
+                Bitmap bmap2 = new Bitmap(sampleWidth, sampleHeight);
                 Graphics g2 = Graphics.FromImage(bmap2);
 
                 PointF orgPoint = new PointF(p.X, p.Y);

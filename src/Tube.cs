@@ -132,9 +132,8 @@ namespace RootSnap
 
             // Width is fixed at 512 whatever the thumbnail widths; narrower thumbnails leave red
             // on the right and wider ones are clipped. With no scans the height is 0, which the
-            // Bitmap constructor rejects.
-            TubeImage = new Bitmap(512, (int)height);
-            // The Graphics object is never disposed here.
+            // Bitmap constructor rejects, so the mosaic is then one pixel high.
+            TubeImage = new Bitmap(512, Math.Max((int)height, 1));
             Graphics graph = Graphics.FromImage(TubeImage);
             // Red shows through in the empty 10 pixel bands, marking scans that have no thumbnail.
             graph.Clear(Color.Red);
@@ -153,6 +152,7 @@ namespace RootSnap
                 graph.DrawImage(aScan.AdjustedImageThumbnail, 0, count);
                 count += aScan.AdjustedImageThumbnail.Height;
             }
+            graph.Dispose();
 
             return TubeImage;
         }

@@ -35,8 +35,9 @@ namespace RootSnap.Data {
         /// <summary>0,0,0,0 as top, right, bottom, left</summary>
         public override string ToString() {
             // This writes the same order that Parse reads, so a round trip keeps the values. The
-            // ", " separator is fine because each part is passed through GetNumber.
-            return Top + ", " + Right + ", " + Bottom + ", " + Left;
+            // ", " separator is fine because each part is passed through GetNumber, which reads
+            // '.' as the decimal point whatever the user's locale.
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}", Top, Right, Bottom, Left);
         }
 
         /// <summary>The left coordinate</summary>

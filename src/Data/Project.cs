@@ -248,10 +248,10 @@ namespace RootSnap.Data
 
         public void LoadScan(int aTubeNumber, int aWindowNumber, int aScanNumber, string aScanImage)
         {
-            // Assumes CurrentTube and CurrentScan are already set; the first call throws if either
-            // is null. Undo history only applies to one scan, so it is cleared only when the tube,
-            // window or scan differs from the current one; reloading the same scan keeps it.
-            if (aTubeNumber != CurrentTube.TubeNumber || aScanNumber != CurrentScan.ScanNumber || aWindowNumber != CurrentScan.WindowNumber)
+            // Undo history only applies to one scan, so it is cleared when there is no current
+            // scan yet or the tube, window or scan differs from the current one; reloading the
+            // same scan keeps it.
+            if (CurrentTube == null || CurrentScan == null || aTubeNumber != CurrentTube.TubeNumber || aScanNumber != CurrentScan.ScanNumber || aWindowNumber != CurrentScan.WindowNumber)
             {
                 Program.MainForm.undoStack.Entries.Clear();
                 Program.MainForm.pnlToolbar.toolbarModel.UndoEnabled = false;
@@ -489,6 +489,12 @@ namespace RootSnap.Data
 
         //XML Handling Functions
 
+        /// <summary>
+        /// Made once and kept: a serializer made with a root attribute is not cached by the
+        /// framework, and each new one builds code that is never unloaded.
+        /// </summary>
+        private static XmlSerializer projectSerializer = null;
+
         public static void SerializeProject(Stream output, Project obj)
         {
             XmlRootAttribute rootAttribute = new XmlRootAttribute();
@@ -497,7 +503,8 @@ namespace RootSnap.Data
 
             // Uses the runtime type, so a derived Project serializes with its own members under
             // the same "ProjectXML" root.
-            XmlSerializer s = new XmlSerializer(obj.GetType(), rootAttribute);
+            if (projectSerializer == null) projectSerializer = new XmlSerializer(typeof(Project), rootAttribute);
+            XmlSerializer s = obj.GetType() == typeof(Project) ? projectSerializer : new XmlSerializer(obj.GetType(), rootAttribute);
 
             XmlWriterSettings writerSettings = new XmlWriterSettings();
             writerSettings.Encoding = Encoding.UTF8;
@@ -523,8 +530,8 @@ namespace RootSnap.Data
 
             // The reader is not disposed here, so the caller's stream stays open.
             StreamReader sr = new StreamReader(aFile, Encoding.UTF8);
-            XmlSerializer s = new XmlSerializer(typeof(Project), rootAttribute);
-            return (Project)s.Deserialize(sr);
+            if (projectSerializer == null) projectSerializer = new XmlSerializer(typeof(Project), rootAttribute);
+            return (Project)projectSerializer.Deserialize(sr);
         }
 
         public void Dispose()

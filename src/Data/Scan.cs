@@ -468,7 +468,7 @@ namespace RootSnap.Data
             if (!CompressionUtil.ContainsFile(lOriginalImageFilePath, aFilePath))
             {
                 LoadOriginalImage(aScan, aFilePath);
-                if (aScan.OriginalImage != null)
+                if (aScan.OriginalImage != null && aScan.OriginalImage.Tag == null)
                 {
                     CompressionUtil.CompressBitmap(aScan.OriginalImage, lOriginalImageFilePath, aFilePath, aCompressionLevel);
                     aScan.OriginalImage.Dispose();
@@ -581,8 +581,10 @@ namespace RootSnap.Data
                 if (aScan.OriginalImage == null)
                 {
                     // Without an original, a placeholder resource stands in and no adjusted image
-                    // or thumbnails are built.
+                    // or thumbnails are built. Its tag keeps SaveImages from storing it as the
+                    // scan's original.
                     aScan.OriginalImage = RootSnap.Properties.Resources.sessions_empty;
+                    aScan.OriginalImage.Tag = "sessions_empty";
                 }
                 else
                 {
@@ -638,13 +640,15 @@ namespace RootSnap.Data
                             aScan.ActualCroppedImagePhysicalSizeInMM = new SizeF(aScan.CroppedImagePhysicalSizeInMM.Width - (aScan.CroppedArea.Left + aScan.CroppedArea.Right), aScan.CroppedImagePhysicalSizeInMM.Height - (aScan.CroppedArea.Bottom + aScan.CroppedArea.Top));
                         }
                     }
+                    // Only the adjusted image is flipped here, as the flip methods do; the stored
+                    // flags stay as they are and the thumbnails are made from it below.
                     if (aScan.mFlipX)
                     {
-                        aScan.FlipHorizontal();
+                        aScan.AdjustedImage.RotateFlip(RotateFlipType.RotateNoneFlipX);
                     }
                     if (aScan.mFlipY)
                     {
-                        aScan.FlipVertical();
+                        aScan.AdjustedImage.RotateFlip(RotateFlipType.Rotate180FlipX);
                     }
 
                     // Cropping runs only when at least one crop margin is non-zero. The margins

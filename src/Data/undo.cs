@@ -225,10 +225,13 @@ namespace RootSnap.Data
             // after an undo or redo is performed, we recreate the .rsp file and save it
             // in the temp folder. we do it this way instead of undoing/redoing individual
             // actions because its impossible to undo/redo certain things like calibration
-            UndoTempFile = Path.GetTempFileName() + "_undo_backup.rsp";
+            // GetTempFileName makes an empty file, which is deleted before its name is extended.
+            UndoTempFile = Path.GetTempFileName();
             File.Delete(UndoTempFile);
-            RedoTempFile = Path.GetTempFileName() + "_redo_backup.rsp";
+            UndoTempFile += "_undo_backup.rsp";
+            RedoTempFile = Path.GetTempFileName();
             File.Delete(RedoTempFile);
+            RedoTempFile += "_redo_backup.rsp";
 
             // Only the undo snapshot is written here. RedoTempFile is just reserved at this point.
             BackupProjectToTempFile(aProject, UndoTempFile);

@@ -26,8 +26,14 @@ namespace RootSnap.Data.Deprecated {
         [XmlElement("RootStatusTypes")]
         public List<string> RootStatusTypes = new List<string>();
         /// <summary>The version of the RootSnap code that was used at the time the project was saved</summary>
+        private Version mRootSnapVersion = AppUtil.AssemblyVersion;
+        /// <summary>Written as text, since XmlSerializer writes none of Version's read-only properties</summary>
         [XmlElement("RootSnapVersion")]
-        public Version RootSnapVersion = AppUtil.AssemblyVersion;
+        public string RootSnapVersion {
+            get { return mRootSnapVersion.ToString(); }
+            // An empty version string keeps the running assembly's version.
+            set { if (value.Length > 0) { mRootSnapVersion = Version.Parse(value); } }
+        }
         /// <summary>
         /// Should it use compression when saving scans?
         /// </summary>

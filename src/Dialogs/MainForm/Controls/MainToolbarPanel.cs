@@ -821,8 +821,8 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         Program.MainForm.FormBorderStyle = FormBorderStyle.Sizable;
         Program.MainForm.WindowState = fullScreenOldState;
         if (fullScreenOldSize != Size.Empty) {
-          Size = fullScreenOldSize;
-          Location = fullScreenOldLocation;
+          Program.MainForm.Size = fullScreenOldSize;
+          Program.MainForm.Location = fullScreenOldLocation;
         }
 
         btnFullScreen.Invalidate();
@@ -956,13 +956,14 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         toolbarModel.WorkingTool = MainToolbarModel.WorkingTools.AddPoint;
       }
       toolbarModel.NavigationTool = MainToolbarModel.NavigationTools.None;
-      UpdateToolbar();
       SetStatus_btnAddMovePoints(false);
       SetStatus_btnFindRoots(false);
       SetStatus_btnRemovePoint(false);
       SetStatus_btnLockPoints(false);
       SetStatus_btnChangeRootColor(false);
       SetStatus_btnMeasureRoots(false);
+      // The refresh comes last, so the tools are switched back on as the model allows.
+      UpdateToolbar();
     }
 
     /// <summary>
@@ -1023,11 +1024,12 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         // Find current value and add it, if it exists in the list
         Boolean currentValueExists = false;
         double maxRange = -1;
-        // float.Parse reads the box text with the current culture after "mm" is stripped, and
-        // throws on text that is not a number; the first test keeps "(auto)" away from it. Both
-        // branches compute the same maxRange. The test only decides whether the current value is
-        // written back after the list is rebuilt.
-        if (mnuAddPointsRangeSelection.Text.Equals("(auto)") == false && float.Parse(mnuAddPointsRangeSelection.Text.Replace("mm", "").Trim()) == AppEnvironment.SnapPointRange) {
+        // float.TryParse reads the box text with the current culture after "mm" is stripped, and
+        // text that is not a number counts as no current value. Both branches compute the same
+        // maxRange. The test only decides whether the current value is written back after the
+        // list is rebuilt.
+        float typedRange;
+        if (mnuAddPointsRangeSelection.Text.Equals("(auto)") == false && float.TryParse(mnuAddPointsRangeSelection.Text.Replace("mm", "").Trim(), out typedRange) && typedRange == AppEnvironment.SnapPointRange) {
           currentValueExists = true;
           maxRange = Math.Round((double)GraphicsUtil.PixelsToMM(75.0f, Program.MainForm.RootCanvas.BackgroundImage.HorizontalResolution) / (Single)Program.MainForm.RootCanvas.Zoom, 2);
         } else {
@@ -1279,7 +1281,8 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         // Find current value and add it, if it exists in the list
         Boolean currentValueExists = false;
         double maxRange = -1;
-        if (mnuDeletePointsRangeSelection.Text.Equals("(auto)") == false && float.Parse(mnuDeletePointsRangeSelection.Text.Replace("mm", "").Trim()) == AppEnvironment.SnapPointRange) {
+        float typedRange;
+        if (mnuDeletePointsRangeSelection.Text.Equals("(auto)") == false && float.TryParse(mnuDeletePointsRangeSelection.Text.Replace("mm", "").Trim(), out typedRange) && typedRange == AppEnvironment.DeletePointRange) {
           currentValueExists = true;
           maxRange = Math.Round((double)GraphicsUtil.PixelsToMM(75.0f, Program.MainForm.RootCanvas.BackgroundImage.HorizontalResolution) / (Single)Program.MainForm.RootCanvas.Zoom, 2);
         } else {
@@ -1298,7 +1301,7 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         mnuDeletePointsRangeSelection.Items.Add(Math.Round(maxRange * 5, 2).ToString("0.00"));
 
         if(currentValueExists){
-          mnuDeletePointsRangeSelection.Text = AppEnvironment.SnapPointRange.ToString("0.00");
+          mnuDeletePointsRangeSelection.Text = AppEnvironment.DeletePointRange.ToString("0.00");
         }
       }
     }
@@ -1428,7 +1431,8 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         // Find current value and add it, if it exists in the list
         Boolean currentValueExists = false;
         double maxRange = -1;
-        if (mnuLockPointsRangeSelection.Text.Equals("(auto)") == false && float.Parse(mnuLockPointsRangeSelection.Text.Replace("mm", "").Trim()) == AppEnvironment.SnapPointRange) {
+        float typedRange;
+        if (mnuLockPointsRangeSelection.Text.Equals("(auto)") == false && float.TryParse(mnuLockPointsRangeSelection.Text.Replace("mm", "").Trim(), out typedRange) && typedRange == AppEnvironment.LockPointRange) {
           currentValueExists = true;
           maxRange = Math.Round((double)GraphicsUtil.PixelsToMM(75.0f, Program.MainForm.RootCanvas.BackgroundImage.HorizontalResolution) / (Single)Program.MainForm.RootCanvas.Zoom, 2);
         } else {
@@ -1446,7 +1450,7 @@ namespace RootSnap.Dialogs.MainForm.Controls {
         mnuLockPointsRangeSelection.Items.Add(Math.Round(maxRange * 5, 2).ToString("0.00"));
 
         if(currentValueExists){
-          mnuLockPointsRangeSelection.Text = AppEnvironment.SnapPointRange.ToString("0.00");
+          mnuLockPointsRangeSelection.Text = AppEnvironment.LockPointRange.ToString("0.00");
         }
       }
     }
