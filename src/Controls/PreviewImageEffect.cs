@@ -282,53 +282,58 @@ namespace RootSnap.Controls
         /// </summary>
         private void updatePreviewPanelThumbnails()
         {
+            // The previews made last time are released before new ones replace them.
+            foreach (PictureBox pic in new PictureBox[] { picPreviewImage1, picPreviewImage2, picPreviewImage4, picPreviewImage5, picPreviewImage6 })
+            {
+                if (pic.Image != null) pic.Image.Dispose();
+            }
             if (currentPreviewMode == MainForm.ImageAdjustmentType.Gamma)
             {
                 originalValue = 1;
                 picPreviewImage1.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, currentContrastValue, getValue(currentGammaValue * .85f, .01f, 1.99f));
-                picPreviewImage1.Tag = getValue(currentGammaValue * .85f, .01f, 199);
+                picPreviewImage1.Tag = getValue(currentGammaValue * .85f, .01f, 1.99f);
                 picPreviewImage2.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, currentContrastValue, getValue(currentGammaValue * .9f, .01f, 1.99f));
-                picPreviewImage2.Tag = getValue(currentGammaValue * .9f, .01f, 199);
+                picPreviewImage2.Tag = getValue(currentGammaValue * .9f, .01f, 1.99f);
 
                 picPreviewImage4.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage, currentBrightnessValue, currentContrastValue, getValue(currentGammaValue * 1f, .01f, 1.99f));
-                picPreviewImage4.Tag = getValue(currentGammaValue * 1f, .01f, 199);
+                picPreviewImage4.Tag = getValue(currentGammaValue * 1f, .01f, 1.99f);
 
                 picPreviewImage5.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, currentContrastValue, getValue(currentGammaValue * 1.05f, .01f, 1.99f));
-                picPreviewImage5.Tag = getValue(currentGammaValue * 1.05f, .01f, 199);
+                picPreviewImage5.Tag = getValue(currentGammaValue * 1.05f, .01f, 1.99f);
                 picPreviewImage6.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, currentContrastValue, getValue(currentGammaValue * 1.1f, .01f, 1.99f));
-                picPreviewImage6.Tag = getValue(currentGammaValue * 1.1f, .01f, 199);
+                picPreviewImage6.Tag = getValue(currentGammaValue * 1.1f, .01f, 1.99f);
             }
             else if (currentPreviewMode == MainForm.ImageAdjustmentType.Brightness)
             {
                 // Brightness and contrast are clamped to 0.01..2, the slider's range. The two
                 // values not being edited pass through as they stand.
                 picPreviewImage1.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, getValue( currentBrightnessValue * .85f, .01f, 2f), currentContrastValue, currentGammaValue);
-                picPreviewImage1.Tag = getValue(currentBrightnessValue * .85f, .01f, 200);
+                picPreviewImage1.Tag = getValue(currentBrightnessValue * .85f, .01f, 2f);
                 picPreviewImage2.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, getValue( currentBrightnessValue * .9f, .01f, 2f), currentContrastValue, currentGammaValue);
-                picPreviewImage2.Tag = getValue(currentBrightnessValue * .9f, .01f, 200);
+                picPreviewImage2.Tag = getValue(currentBrightnessValue * .9f, .01f, 2f);
 
                 picPreviewImage4.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage, getValue(currentBrightnessValue, .01f, 2f), currentContrastValue, currentGammaValue);
                 picPreviewImage4.Tag = currentBrightnessValue;
 
                 picPreviewImage5.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, getValue(currentBrightnessValue * 1.05f, .01f, 2f), currentContrastValue, currentGammaValue);
-                picPreviewImage5.Tag = getValue(currentBrightnessValue * 1.05f, .01f, 200);
+                picPreviewImage5.Tag = getValue(currentBrightnessValue * 1.05f, .01f, 2f);
                 picPreviewImage6.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, getValue(currentBrightnessValue * 1.1f, .01f, 2f), currentContrastValue, currentGammaValue);
-                picPreviewImage6.Tag = getValue(currentBrightnessValue * 1.1f, .01f, 200);
+                picPreviewImage6.Tag = getValue(currentBrightnessValue * 1.1f, .01f, 2f);
             }
             else if (currentPreviewMode == MainForm.ImageAdjustmentType.Contrast)
             {
                 picPreviewImage1.Image = GraphicsUtil.AdjustGamma( previewPanelThumbnailImage2, currentBrightnessValue, getValue( currentContrastValue * .85f, .01f, 2f ), currentGammaValue);
-                picPreviewImage1.Tag = getValue(currentContrastValue * .85f, .01f, 200);
+                picPreviewImage1.Tag = getValue(currentContrastValue * .85f, .01f, 2f);
                 picPreviewImage2.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, getValue(currentContrastValue * .9f, .01f, 2f), currentGammaValue);
-                picPreviewImage2.Tag = getValue(currentContrastValue * .9f, .01f, 200);
+                picPreviewImage2.Tag = getValue(currentContrastValue * .9f, .01f, 2f);
 
                 picPreviewImage4.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage, currentBrightnessValue, getValue(currentContrastValue, .01f, 2f), currentGammaValue);
                 picPreviewImage4.Tag = currentContrastValue;
 
                 picPreviewImage5.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, getValue(currentContrastValue * 1.05f, .01f, 2f), currentGammaValue);
-                picPreviewImage5.Tag = getValue(currentContrastValue * 1.05f, .01f, 200);
+                picPreviewImage5.Tag = getValue(currentContrastValue * 1.05f, .01f, 2f);
                 picPreviewImage6.Image = GraphicsUtil.AdjustGamma(previewPanelThumbnailImage2, currentBrightnessValue, getValue(currentContrastValue * 1.1f, .01f, 2f), currentGammaValue);
-                picPreviewImage6.Tag = getValue(currentContrastValue * 1.1f, .01f, 200);
+                picPreviewImage6.Tag = getValue(currentContrastValue * 1.1f, .01f, 2f);
             }
             else if (currentPreviewMode == MainForm.ImageAdjustmentType.Threshold)
             {
@@ -509,6 +514,16 @@ namespace RootSnap.Controls
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // The thumbnails and the previews made from them go with the control.
+            if (disposing)
+            {
+                foreach (PictureBox pic in new PictureBox[] { picPreviewImage1, picPreviewImage2, picPreviewImage4, picPreviewImage5, picPreviewImage6 })
+                {
+                    if (pic.Image != null) pic.Image.Dispose();
+                }
+                if (previewPanelThumbnailImage != null) previewPanelThumbnailImage.Dispose();
+                if (previewPanelThumbnailImage2 != null) previewPanelThumbnailImage2.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -425,6 +425,8 @@ namespace RootSnap.Dialogs.Controls
         public void ManuallyPaint(Graphics g)
         {
 
+            // The previous paint's Graphics is released before the next one is made.
+            if (bufferGraphics != null) bufferGraphics.Dispose();
             bufferGraphics = Graphics.FromImage(bufferImage);
 
             // Don't draw screen under the preview window
@@ -498,6 +500,7 @@ namespace RootSnap.Dialogs.Controls
                 e.Graphics.Clear(Color.SlateGray);
                 if (bufferImage != null)
                 {
+                    if (bufferGraphics != null) bufferGraphics.Dispose();
                     bufferGraphics = Graphics.FromImage(bufferImage);
                     bufferGraphics.ResetClip();
                     bufferGraphics.Clear(Color.SlateGray);
@@ -544,6 +547,7 @@ namespace RootSnap.Dialogs.Controls
                         Console.WriteLine(ex.ToString());
                     }
                     e.Graphics.DrawImageUnscaled(graphicsB, 0, 0);
+                    g.Dispose();
                 }
                 catch (Exception ex)
                 {
@@ -618,8 +622,11 @@ namespace RootSnap.Dialogs.Controls
                     if (BackgroundImage.Width * value < 100) return;
                     // Upper zoom bound: stops once HorizontalResolution screen pixels would span
                     // 0.5 mm or less of the scan. This reads bufferImage, which is only allocated
-                    // by the first OnPaint with an image.
-                    if (GraphicsUtil.PixelsToMM((float)(bufferImage.HorizontalResolution / value), AppEnvironment.CurrentProject.CurrentScan.DPI.Width) <= .5) return;
+                    // by the first OnPaint with an image; before it the screen's own resolution,
+                    // which the buffer takes on, is read.
+                    float screenDpi;
+                    if (bufferImage != null) screenDpi = bufferImage.HorizontalResolution; else using (Graphics g = CreateGraphics()) screenDpi = g.DpiX;
+                    if (GraphicsUtil.PixelsToMM((float)(screenDpi / value), AppEnvironment.CurrentProject.CurrentScan.DPI.Width) <= .5) return;
                     oldZoom = zoomFactor;
                     zoomFactor = value;
                     // Shifts the view so the image point under cursorPos stays under it. Screen x

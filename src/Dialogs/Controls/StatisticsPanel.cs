@@ -72,10 +72,13 @@ namespace RootSnap.Dialogs.Controls
             // allocate a new backgroundImage if the size is different
             if (this.BackgroundImage == null || this.BackgroundImage.Height != buffPanel.Height || this.BackgroundImage.Width != buffPanel.Width)
             {
+                if (this.BackgroundImage != null) this.BackgroundImage.Dispose();
                 this.BackgroundImage = new Bitmap(buffPanel.Width, buffPanel.Height);
             }
-            // buffPanel is never added to this panel; its tiles exist only as this image.
+            // buffPanel is never added to this panel; its tiles exist only as this image, and the
+            // panel and its tiles are released once drawn.
             DrawWithChildren(buffPanel, (Bitmap)this.BackgroundImage, buffPanel.Bounds);
+            buffPanel.Dispose();
             // placeholder controls give the scroll area the height of the drawn image
 
             if (this.Controls.Count == 0)

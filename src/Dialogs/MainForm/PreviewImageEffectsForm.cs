@@ -46,7 +46,7 @@ namespace RootSnap.Dialogs.MainForm
             // Normal and sized to the screen's working area instead.
             if (WindowState == FormWindowState.Maximized)
             {
-                Location = new Point(0, 0);
+                Location = Screen.GetWorkingArea(this).Location;
                 // This raises SizeChanged again, but WindowState is then Normal, so the branch is
                 // skipped and there is no loop.
                 WindowState = FormWindowState.Normal;

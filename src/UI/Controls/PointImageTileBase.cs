@@ -27,15 +27,16 @@ namespace RootSnap.UI.Controls
 
             bool start = true;
 		    // Steps down from the current maxZoom in 0.01 steps until half the image width at that
-		    // zoom, truncated, equals aMaxSize. For an 800 px image and aMaxSize 200 this stops
-		    // near 2.0, where 800/2/2 = 200.
+		    // zoom, truncated, reaches aMaxSize. For an 800 px image and aMaxSize 200 this stops
+		    // near 2.0, where 800/2/2 = 200. A step may pass over the exact value, so reaching it
+		    // is enough.
 		    double mZoom = this.maxZoom;
 		    while (start)
 		    {
                     float mw = BackgroundImage.Width / (float)mZoom;
                     mw /= 2;
                     int mS = (int)mw;
-                    if (mS == aMaxSize)
+                    if (mS >= aMaxSize)
 			{
                 break;
 			}
@@ -109,6 +110,13 @@ namespace RootSnap.UI.Controls
         public PointImageTileBase()
         {
             InitializeComponent();
+            // Pinches reach ProcessManipulationDelta through the touch handler and its processor.
+            _touchHandler = Windows7.Multitouch.WinForms.Factory.CreateHandler<TouchHandler>(this);
+            _processor = new ManipulationProcessor(ProcessorManipulations.Scale);
+            _touchHandler.TouchDown += (s, e) => _processor.ProcessDown((uint)e.Id, e.Location);
+            _touchHandler.TouchUp += (s, e) => _processor.ProcessUp((uint)e.Id, e.Location);
+            _touchHandler.TouchMove += (s, e) => _processor.ProcessMove((uint)e.Id, e.Location);
+            _processor.ManipulationDelta += new EventHandler<ManipulationDeltaEventArgs>(ProcessManipulationDelta);
         }
 
         #region Drawing
@@ -139,15 +147,15 @@ namespace RootSnap.UI.Controls
                             buffer = new Bitmap(Width, Height);
                         }
 
-                        // create a buffer in the size of the clipping to save processing power
-                        if ((this.graphicsB == null) || (e.ClipRectangle.Width != this.graphicsB.Width) ||
-                            (e.ClipRectangle.Height != this.graphicsB.Height))
+                        // create a buffer reaching to the clipping's far corner to save processing power
+                        if ((this.graphicsB == null) || (e.ClipRectangle.Right != this.graphicsB.Width) ||
+                            (e.ClipRectangle.Bottom != this.graphicsB.Height))
                         {
                             if (this.graphicsB != null)
                                 this.graphicsB.Dispose();
-                            // The clip-sized bitmap takes its resolution from the screen Graphics.
-                            // It is always drawn back at 0,0, not at the clip origin.
-                            this.graphicsB = new Bitmap(e.ClipRectangle.Width, e.ClipRectangle.Height, e.Graphics);
+                            // The bitmap takes its resolution from the screen Graphics. It spans
+                            // from the origin, because it is drawn back at 0,0.
+                            this.graphicsB = new Bitmap(e.ClipRectangle.Right, e.ClipRectangle.Bottom, e.Graphics);
                         }
 
                         Graphics gg = Graphics.FromImage(graphicsB);
@@ -156,6 +164,7 @@ namespace RootSnap.UI.Controls
 
                         base.OnPaint(new PaintEventArgs(gg, e.ClipRectangle));
                         e.Graphics.DrawImageUnscaled(graphicsB, 0, 0);
+                        gg.Dispose();
                     }
                 }
             }
@@ -172,6 +181,7 @@ namespace RootSnap.UI.Controls
             {
                 realDrawingOffset.X = 0;
                 realDrawingOffset.Y = 0;
+                if (bg != null) bg.Dispose();
                 bg = Graphics.FromImage(buffer);
                 bg.Clear(Color.SlateGray);
 
@@ -197,8 +207,9 @@ namespace RootSnap.UI.Controls
                 System.Drawing.Drawing2D.Matrix mtrx = new System.Drawing.Drawing2D.Matrix((float)this.zoomFactor, 0, 0, (float)this.zoomFactor, (float)((float)this.Width / 2 - (float)this.Width / 2 * this.zoomFactor), (float)((float)this.Height / 2 - (float)this.Height / 2 * this.zoomFactor));
 
                 bg.Transform = mtrx;
-                // The image is drawn at a fixed offset before the zoom transform applies.
-                bg.DrawImage(this.BackgroundImage, -375, -375);
+                // The image is drawn centred on the control, pixel for pixel, before the zoom
+                // transform applies.
+                bg.DrawImage(this.BackgroundImage, new Rectangle((this.Width - this.BackgroundImage.Width) / 2, (this.Height - this.BackgroundImage.Height) / 2, this.BackgroundImage.Width, this.BackgroundImage.Height));
 
                 bg.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.Default;
                 g.DrawImage(buffer, 0, 0);
@@ -223,22 +234,21 @@ namespace RootSnap.UI.Controls
 
                 double delta = e.ScaleDelta;
 
-                this.zoomFactor = this.zoomFactor * delta;
-                if (this.zoomFactor > this.maxZoom)
+                // The pinch scales the zoom once.
+                double newValue = this.zoomFactor * delta;
+                if (newValue > this.maxZoom)
                 {
                     this.Zoom = this.maxZoom;
                 }
                 else
                 {
-                    this.zoomFactor = this.zoomFactor * delta;
-                    if (this.zoomFactor < this.minZoom)
+                    if (newValue < this.minZoom)
                     {
                         this.Zoom = this.minZoom;
                     }
                     else
                     {
                         this.lastZoomFactor = this.zoomFactor;
-                        double newValue = this.zoomFactor * delta;
                         this.Zoom = newValue;
                     }
                 }

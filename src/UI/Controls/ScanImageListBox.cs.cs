@@ -404,6 +404,8 @@ namespace RootSnap.UI.Controls
             // render the canvas back to the listItem
             e.Graphics.DrawImageUnscaled(bufferBitmap, e.Bounds.X, e.Bounds.Y);
             e.Graphics.Flush();
+            bufferedItemGraphics.Dispose();
+            bufferBitmap.Dispose();
         }
 
         protected override void OnSelectedIndexChanged(EventArgs e)

@@ -123,15 +123,16 @@ namespace RootSnap.UI.Controls
                 attributes.SetColorMatrix(matrix);
 
                 // This is recomputed on every paint, so vertical moves of the top image never
-                // persist. Its bottom edge always sits at the middle of the clip rectangle.
-                topOffset.Y = (-1 * topImage.Height) + (e.ClipRectangle.Height / 2) + e.ClipRectangle.Top;
+                // persist. Its bottom edge always sits at the middle of the control, whatever part
+                // of it is repainted.
+                topOffset.Y = (-1 * topImage.Height) + (this.Height / 2);
 
                 e.Graphics.DrawImage(topImage, new Rectangle(topOffset.X, topOffset.Y, topImage.Width, topImage.Height),
                     0, 0, topImage.Width, topImage.Height, GraphicsUnit.Pixel, attributes);
                 // The bottom image starts at that same middle line, raised by bottomOffset.Y. That
                 // value is kept at 0 or more, so the bottom scan can only slide up over the top
                 // one.
-                e.Graphics.DrawImage(bottomImage, new Rectangle(bottomOffset.X, (e.ClipRectangle.Height / 2) + (e.ClipRectangle.Top - bottomOffset.Y), bottomImage.Width, bottomImage.Height),
+                e.Graphics.DrawImage(bottomImage, new Rectangle(bottomOffset.X, (this.Height / 2) - bottomOffset.Y, bottomImage.Width, bottomImage.Height),
 	                0, 0, bottomImage.Width, bottomImage.Height, GraphicsUnit.Pixel, attributes);
                 
                 e.Graphics.DrawImage(Resources.dpad, dpadLocation);
@@ -340,8 +341,10 @@ namespace RootSnap.UI.Controls
 
         private void ImageAlignment_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Typed characters go through the same handler; only arrow key codes move anything.
-            KeyEventArgs ke = new KeyEventArgs((Keys)new KeysConverter().ConvertFrom(e.KeyChar));
+            // Typed characters go through the same handler; only arrow key codes move anything,
+            // and a character the converter cannot turn into a key is ignored.
+            KeyEventArgs ke;
+            try { ke = new KeyEventArgs((Keys)new KeysConverter().ConvertFrom(e.KeyChar)); } catch (NotSupportedException) { return; }
             HandleKeyDown(sender, ke);
         }
 
