@@ -299,7 +299,10 @@ namespace RootSnap.Utilities
         public static Bitmap DecompressBitmap(string aFileName, string aArchiveFile)
         {
             MemoryStream ms = DecompressFile(aFileName, aArchiveFile);
+            // A missing entry gives no bitmap.
+            if (ms == null) return null;
             // Rewinds the stream before decoding, because DecompressFile leaves it at its end.
+            ms.Position = 0;
             Bitmap result = new Bitmap(ms);
             return result;
         }

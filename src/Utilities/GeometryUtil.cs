@@ -97,7 +97,7 @@ namespace RootSnap.Utilities
             List<float> peaks = new List<float>();
 
 
-            float fRangeOfPeaks = 0.01f; // minimum % change for a peak to be accepted as a boundary for an outile.
+            float fRangeOfPeaks = rangeOfPeaks; // minimum % change for a peak to be accepted as a boundary for an outile.
 
             for (int i = 0; i < (values.Count - 1); i++)
             {
@@ -140,7 +140,7 @@ namespace RootSnap.Utilities
                 {
                     MinOffset = 3 + (i - 3);
                 }
-                int maxOffset = Math.Min(aNumbers.Count - i, 3);
+                int maxOffset = Math.Min(aNumbers.Count - i - 1, 3);
                 int asymmetricOffset = Math.Min(MinOffset, maxOffset);
                 var range1 = aNumbers.GetRange(i - asymmetricOffset, (asymmetricOffset + 1));
                 float minAverage = range1.Average( s=> s);
@@ -223,15 +223,14 @@ namespace RootSnap.Utilities
 
         /// <summary>
         /// Mirror of FindLargestPositivePeak with the comparisons reversed, so it finds the widest
-        /// valley. For example, [5,3,1,2,4] gives First 0, Middle 2, Last 4. Here iFirst starts at
-        /// -1, not 0.
+        /// valley. For example, [5,3,1,2,4] gives First 0, Middle 2, Last 4.
         /// </summary>
         public static FindPeaksResult FindLargestNegativePeak(List<float> aNumbers)
         {
             float fLowestMinVal = -1f;
             float fLowestMaxVal = -1f;
             int iLongestPeak = 0;
-            int iFirst = -1;
+            int iFirst = 0;
             int iLast = -1;
             FindPeaksResult returner = new FindPeaksResult();
 

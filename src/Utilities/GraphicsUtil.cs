@@ -115,10 +115,13 @@ namespace RootSnap.Utilities
             Bitmap returnValue = new Bitmap(aOriginalImage.Width, aOriginalImage.Height, PixelFormat.Format32bppArgb);
             returnValue.SetResolution(aOriginalImage.HorizontalResolution, aOriginalImage.VerticalResolution);
 
-            // An angle of 0 returns a blank transparent canvas of the same size, not a copy of the
-            // source image.
+            // An angle of 0 returns the source image drawn unturned on the canvas.
             if (aAngle == 0)
             {
+                using (Graphics g0 = Graphics.FromImage(returnValue))
+                {
+                    g0.DrawImage(aOriginalImage, new Rectangle(0, 0, aOriginalImage.Width, aOriginalImage.Height));
+                }
                 return returnValue;
             }
 
@@ -734,8 +737,9 @@ namespace RootSnap.Utilities
             }
 
             // Truncation to int means the target count rounds down, e.g. 119 opaque pixels gives
-            // 2.
-            int percentOfTotalForProcessing = (int)((float)labPixelsInSampleArea.Count * .025);
+            // 2. It is at least one pixel where there is one, so the mean below has something to
+            // average.
+            int percentOfTotalForProcessing = Math.Min(labPixelsInSampleArea.Count, Math.Max(1, (int)((float)labPixelsInSampleArea.Count * .025)));
             int percentOfTotalForBackgrounProcessing = labPixelsInSampleArea.Count - percentOfTotalForProcessing;
 
             double FloatStep = 1;
@@ -743,9 +747,8 @@ namespace RootSnap.Utilities
             IEnumerable<PixelAndColor> temp = new List<PixelAndColor>();
 
             // Grows the colour radius one Lab unit at a time until at least 2.5% of the opaque
-            // pixels fall inside it. Example: 4000 opaque pixels gives a target of 100. If there
-            // are fewer than 40 opaque pixels the target is 0, the loop never runs and Average
-            // below throws on the empty set.
+            // pixels fall inside it. Example: 4000 opaque pixels gives a target of 100, and fewer
+            // than 40 give a target of 1.
             while (temp.Count() < percentOfTotalForProcessing)
             {
                 wonder = wonder + FloatStep;

@@ -33,11 +33,11 @@ namespace RootSnap.Utilities
             List<float> lPoints = new List<float>();
 
             // Each window starts at i minus half the window, e.g. 10 values with a window of 3
-            // give windows starting at 0 through 6, so 7 outputs, one per window's geometric
-            // median.
+            // give windows starting at 0 through 7, so 8 outputs, one per window's geometric
+            // median; the last window ends at the final value.
             for (int i = aWindowSize / 2; i < aPoints.Length; i++)
             {
-                if (i >= aWindowSize / 2f && i <= aPoints.Count() - aWindowSize)
+                if (i >= aWindowSize / 2f && i - aWindowSize / 2 <= aPoints.Count() - aWindowSize)
                 {
                     lPoints.Add(MathUtil.GetGeometricMedianWindow(aPoints.ToArray(), i - aWindowSize / 2, aWindowSize));
                 }
@@ -183,12 +183,21 @@ namespace RootSnap.Utilities
             float m1 = 0;
             float d1 = 0;
             float d2 = 0;
+            // Values at the estimate itself have no weight; they are counted, and the others'
+            // pull is the count of values above less the count below.
+            int atEstimate = 0;
+            int pull = 0;
             for (int i = 0; i < X.Length; i++)
             {
                 float d = System.Math.Abs(X[i] - m0);
+                if (d == 0) { atEstimate++; continue; }
+                pull += System.Math.Sign(X[i] - m0);
                 d1 += X[i] / d;
                 d2 += 1 / d;
             }
+            // An estimate on a value that outweighs the others' pull is the median.
+            if (atEstimate > 0 && System.Math.Abs(pull) <= atEstimate)
+                return m0;
             // When no weights accumulate, the step returns 0.
             if (d2 != 0)
                 m1 = d1 / d2;

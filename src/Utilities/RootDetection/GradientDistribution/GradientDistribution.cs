@@ -125,21 +125,22 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
                 // A peak needs at least one pixel of extent on each side of the centre.
                 if (start != startPosition && end != startPosition)
                 {
-                    startValue = aColorARGBs.Skip(startPosition).Take(end).Min(x => Color.FromArgb(x).GetBrightness());
-                    endValue = aColorARGBs.Skip(start).Take(startPosition).Min(x => Color.FromArgb(x).GetBrightness());
+                    // Each side runs from the centre's neighbour to its outer end, without the centre.
+                    startValue = aColorARGBs.Skip(startPosition + 1).Take(end - startPosition).Min(x => Color.FromArgb(x).GetBrightness());
+                    endValue = aColorARGBs.Skip(start).Take(startPosition - start).Min(x => Color.FromArgb(x).GetBrightness());
                     found = (firstIsDarker && endValue > currentValue && startValue > currentValue) ||
                         (!firstIsDarker && endValue < currentValue && startValue < currentValue);
                     if (found)
                     {
                         List<float> StartDistances = new List<float>();
-                        int[] startValues = aColorARGBs.Skip(startPosition - start).Take(start).ToArray();
+                        int[] startValues = aColorARGBs.Skip(start).Take(startPosition - start).ToArray();
                         foreach (int v in startValues)
                         {
                             StartDistances.Add((float)GraphicsUtil.GetEuclideanNumberForColor(Color.FromArgb(v), Color.FromArgb(aColorARGBs[startPosition])));
                         }
 
                         List<float> EndDistances = new List<float>();
-                        int[] endValues = aColorARGBs.Skip(startPosition).Take(end).ToArray();
+                        int[] endValues = aColorARGBs.Skip(startPosition + 1).Take(end - startPosition).ToArray();
                         foreach (int v in endValues)
                         {
                             EndDistances.Add((float)GraphicsUtil.GetEuclideanNumberForColor(Color.FromArgb(v), Color.FromArgb(aColorARGBs[startPosition])));
@@ -226,8 +227,9 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
             // peak; otherwise the result is null.
             if (residualPeaks.Count > (blurredOriginal.Height * 0.5))
             {
-                int averageColor = (int)residualPeaks.Average(x => x.PeakColorARGB);
-                int averageStandardDeviation = (int)residualPeaks.Average(x => x.StandardDeviation);
+                // The colour is averaged channel by channel, and the deviation is kept unrounded.
+                int averageColor = Color.FromArgb((int)residualPeaks.Average(x => Color.FromArgb(x.PeakColorARGB).R), (int)residualPeaks.Average(x => Color.FromArgb(x.PeakColorARGB).G), (int)residualPeaks.Average(x => Color.FromArgb(x.PeakColorARGB).B)).ToArgb();
+                float averageStandardDeviation = residualPeaks.Average(x => x.StandardDeviation);
 
                 List<double> distancesFromAverageColor = new List<double>();
                 foreach (Peak currentPeak in residualPeaks)
@@ -354,14 +356,18 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
 
         public static void AddTask(TaskRequest aRequest)
         {
-            PendingTasks.Add(aRequest);
+            // The queue is shared with the worker thread, so every use of it takes its lock.
+            lock (PendingTasks) PendingTasks.Add(aRequest);
             StartBackgroundTasks();
         }
         public static void RemoveTask(TaskRequest aRequest)
         {
-            if (PendingTasks.IndexOf(aRequest) > -1)
+            lock (PendingTasks)
             {
-                PendingTasks.Remove(aRequest);
+                if (PendingTasks.IndexOf(aRequest) > -1)
+                {
+                    PendingTasks.Remove(aRequest);
+                }
             }
             // The worker is stopped once the queue is empty.
             if (PendingTasks.Count == 0)
@@ -377,10 +383,12 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
             {
                 TaskManager.CancelAsync();
                 // Blocks the caller, polling every 100 ms, until the worker acknowledges the
-                // cancellation.
+                // cancellation. The flag is cleared when the worker's completion is handled,
+                // which is posted to this thread, so messages are pumped while waiting.
                 while (TaskManager.CancellationPending)
                 {
                     Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
                 }
             }
         }
@@ -409,16 +417,19 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
         static void TaskManager_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
         {
             List<TaskRequest> completedTasks = new List<TaskRequest>();
-            // A copy is iterated so the raised events see a fixed list; CompletedTasks is then
-            // emptied so each finished request is announced once.
-            completedTasks.AddRange(CompletedTasks.ToArray());
+            // A copy is iterated so the raised events see a fixed list; CompletedTasks is emptied
+            // in the same lock, so each finished request is announced once and none is lost.
+            lock (CompletedTasks)
+            {
+                completedTasks.AddRange(CompletedTasks.ToArray());
+                CompletedTasks.Clear();
+            }
 
             foreach (TaskRequest task in completedTasks)
             {
                 Program.MainForm.RaiseRootDataChanged(new MainForm.RootDataChangedEventArgs(task.Root, task.SampleLocation));
             }
             completedTasks.Clear();
-            CompletedTasks.Clear();
              
         }
 
@@ -430,7 +441,13 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
         {
             while (PendingTasks.Count > 0)
             {
-                TaskRequest request = PendingTasks[0];
+                TaskRequest request;
+                lock (PendingTasks)
+                {
+                    // RemoveTask may have emptied the queue since the loop's test.
+                    if (PendingTasks.Count == 0) break;
+                    request = PendingTasks[0];
+                }
                 try
                 {
                     // Cancellation is raised as an exception so it follows the same path as a
@@ -542,8 +559,8 @@ namespace RootSnap.Utilities.RootDetection.GradientDistribution
                 }
                 // The request leaves the queue and is reported whether or not it succeeded, so a
                 // request that throws is never retried and the loop cannot stall on it.
-                PendingTasks.Remove(request);
-                CompletedTasks.Add(request);
+                lock (PendingTasks) PendingTasks.Remove(request);
+                lock (CompletedTasks) CompletedTasks.Add(request);
                 
                 // Reported after the request has moved to CompletedTasks, so the progress handler
                 // on the UI thread raises the change event for every request finished so far.
