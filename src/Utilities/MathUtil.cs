@@ -37,7 +37,7 @@ namespace RootSnap.Utilities
             // median; the last window ends at the final value.
             for (int i = aWindowSize / 2; i < aPoints.Length; i++)
             {
-                if (i >= aWindowSize / 2f && i - aWindowSize / 2 <= aPoints.Count() - aWindowSize)
+                if (i >= aWindowSize / 2 && i - aWindowSize / 2 <= aPoints.Count() - aWindowSize)
                 {
                     lPoints.Add(MathUtil.GetGeometricMedianWindow(aPoints.ToArray(), i - aWindowSize / 2, aWindowSize));
                 }

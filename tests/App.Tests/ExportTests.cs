@@ -116,5 +116,45 @@ namespace App.Tests
                 Assert.Equal(1, last.ScanNumber);
             });
         }
+
+        [Fact]
+        public void ExportLeavesOutUncheckedTableQuotesAliasAndKeepsParentLinks()
+        {
+            string folder = TestHelpers.TempFolder();
+            string image = TestHelpers.MakeRootImage(folder, "plain.png", 150, 8);
+            string csv = Path.Combine(folder, "plain.csv");
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.NewProjectWithImages(image);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
+                TestHelpers.Drag(new PointF(40, 150), new PointF(160, 150), new PointF(280, 150));
+                Root parent = Form.Roots[0];
+                parent.Alias = "main, \"left\"";
+                // A branch whose ends lie on no point of its parent.
+                Root branch = new Root(parent, 2, new List<PointF> { new PointF(100, 120), new PointF(120, 60) }, Color.Red);
+                parent.Roots.Add(branch);
+
+                TestHelpers.WhenShown(() =>
+                {
+                    ExportData export = Application.OpenForms.OfType<ExportData>().FirstOrDefault(f => f.Visible);
+                    if (export == null) return false;
+                    ((TextBox)TestHelpers.Field(export, "txtExportFile")).Text = csv;
+                    foreach (TreeNode field in ((TreeNode)TestHelpers.Field(export, "nTubeFields")).Nodes) field.ImageIndex = 0;
+                    TestHelpers.Click(export, "btnNext_Click");
+                    TestHelpers.Click(export, "btnNext_Click");
+                    TestHelpers.AnswerMessageBox(DialogResult.No);
+                    TestHelpers.Click(export, "btnNext_Click");
+                    return true;
+                });
+                TestHelpers.Click(Form, "exportProjectToolStripMenuItem_Click");
+
+                string[] lines = File.ReadAllLines(csv);
+                Assert.DoesNotContain(lines, l => l.StartsWith("Tube ID,Tube Ordinal,Root Count"));
+                string header = lines.First(l => l.Contains("Root Alias"));
+                string[] row = Table(lines, header).Single(r => r.Contains("\"main, \"\"left\"\"\""));
+                Assert.Equal(header.Split(',').Length, row.Length);
+                Assert.Same(parent, branch.Parent);
+            });
+        }
     }
 }

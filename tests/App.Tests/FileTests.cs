@@ -58,6 +58,30 @@ namespace App.Tests
                 Assert.True(project.CurrentScan.AdjustedImage.GetPixel(200, 100).R < 100);
                 project.LoadScan(0, 0, 0);
                 Assert.True(project.CurrentScan.AdjustedImage.GetPixel(200, 150).R < 100);
+
+                // Save As keeping the file's own name saves over it, once the dialog's question
+                // whether to replace it is answered.
+                TestHelpers.ChooseFiles((FileDialog)TestHelpers.Field(Form, "saveProject"), file);
+                TestHelpers.AnswerMessageBox(DialogResult.Yes);
+                TestHelpers.Click(Form, "mnuFile_SaveAs_Click");
+                Assert.False(project.ChangedSinceLastSave);
+                Assert.Null(CompressionUtil.DecompressBitmap("missing.png", file));
+
+                // A scan stored flipped is rebuilt flipped, and stays so.
+                project.LoadScan(0, 1, 0);
+                project.CurrentScan.FlipY = true;
+                project.DeleteScanCache(false);
+                Scan.LoadAdjustedImage(project.CurrentScan, file);
+                Assert.True(project.CurrentScan.FlipY);
+                Assert.True(project.CurrentScan.AdjustedImage.GetPixel(200, 199).R < 100);
+                Assert.True(project.CurrentScan.AdjustedImage.GetPixel(200, 100).R > 100);
+
+                // A project with no current scan yet loads its first one.
+                Project fresh = new Project();
+                AppEnvironment.CurrentProject = fresh;
+                fresh.LoadScan(0, 0, 0);
+                Assert.Equal(0, fresh.CurrentScan.WindowNumber);
+                TestHelpers.Click(Form, "mnuFile_New_Click");
             });
         }
 

@@ -124,9 +124,15 @@ namespace App.Tests
                 Assert.Equal(1, project.CurrentScan.WindowNumber);
                 Assert.Single(Form.Roots);
 
-                // Align the lower window: three steps of ten pixels up, then Apply.
+                // Align the lower window: three steps of ten pixels up, then Apply. A typed
+                // character moves nothing, and a repaint of the lower half draws as a whole one.
+                Exception typed = null;
+                int repaintDifferences = -1;
                 Point start = Align(alignment =>
                 {
+                    try { TestHelpers.Call(alignment, "ImageAlignment_KeyPress", alignment, new KeyPressEventArgs('a')); }
+                    catch (Exception ex) { typed = ex; }
+                    repaintDifferences = LowerHalfRepaintDifferences(alignment);
                     for (int i = 0; i < 3; i++)
                     {
                         alignment.HandleKeyDown(alignment, new KeyEventArgs(Keys.Up | Keys.Control));
@@ -134,6 +140,8 @@ namespace App.Tests
                     alignment.btnApply.PerformClick();
                 });
                 Assert.Equal(Point.Empty, start);
+                Assert.Null(typed);
+                Assert.Equal(0, repaintDifferences);
 
                 Scan aligned = project.CurrentScan;
                 Assert.Equal(1, aligned.WindowNumber);
@@ -146,6 +154,26 @@ namespace App.Tests
                 Assert.Equal(7.94, project.CurrentScan.CroppedArea.Top, 2);
                 Assert.Equal(270, project.CurrentScan.AdjustedImage.Height);
             });
+        }
+
+        /// <summary>
+        /// How many sampled pixels of the lower half differ between a whole repaint of aControl
+        /// and a repaint of that half alone.
+        /// </summary>
+        public static int LowerHalfRepaintDifferences(Control aControl)
+        {
+            Rectangle lower = new Rectangle(0, aControl.Height / 2, aControl.Width, aControl.Height - aControl.Height / 2);
+            using (Bitmap whole = new Bitmap(aControl.Width, aControl.Height))
+            using (Bitmap half = new Bitmap(aControl.Width, aControl.Height))
+            {
+                using (Graphics g = Graphics.FromImage(whole)) TestHelpers.Call(aControl, "OnPaint", new PaintEventArgs(g, aControl.ClientRectangle));
+                using (Graphics g = Graphics.FromImage(half)) TestHelpers.Call(aControl, "OnPaint", new PaintEventArgs(g, lower));
+                int count = 0;
+                for (int x = 0; x < lower.Width; x += 7)
+                    for (int y = lower.Top; y < lower.Bottom; y += 7)
+                        if (whole.GetPixel(x, y) != half.GetPixel(x, y)) count++;
+                return count;
+            }
         }
 
         /// <summary>

@@ -160,6 +160,69 @@ namespace App.Tests
         }
 
         [Fact]
+        public void SplitHalvesGetTheirOwnPointDataAndAFreshId()
+        {
+            Setup(MainToolbarModel.WorkingTools.AddPoint);
+            Trace(new PointF(40, 150), new PointF(120, 150), new PointF(200, 150), new PointF(280, 150), new PointF(360, 150));
+            Trace(new PointF(40, 40), new PointF(120, 40));
+            ProgramFixture.Ui(() => TestHelpers.UseTool(MainToolbarModel.WorkingTools.RemovePoint));
+            AppEnvironment.SplitRoots = true;
+            try
+            {
+                Trace(new PointF(200, 190), new PointF(200, 150));
+            }
+            finally
+            {
+                AppEnvironment.SplitRoots = false;
+            }
+            ProgramFixture.Ui(() =>
+            {
+                Assert.Equal(3, Form.Roots.Select(r => r.ID).Distinct().Count());
+                Root[] halves = Form.Roots.Where(r => r.Points[0].Y == 150).ToArray();
+                Assert.Equal(2, halves.Length);
+                Assert.NotSame(halves[0].PointData, halves[1].PointData);
+            });
+        }
+
+        [Fact]
+        public void TrimCleanAndDuplicateRulesKeepWhatBelongs()
+        {
+            Setup(MainToolbarModel.WorkingTools.AddPoint);
+            ProgramFixture.Ui(() =>
+            {
+                Root parent = new Root(null, 1, new List<PointF> { new PointF(40, 150), new PointF(160, 150), new PointF(280, 150) }, Color.Red);
+                Root child = new Root(parent, 2, new List<PointF> { new PointF(160, 150), new PointF(160, 100), new PointF(160, 60), new PointF(160, 20) }, Color.Red);
+                Root single = new Root(parent, 3, new List<PointF> { new PointF(280, 150) }, Color.Red);
+                parent.Roots.Add(child);
+                parent.Roots.Add(single);
+                Form.Roots.Add(parent);
+
+                // Trimming a sub root's tail keeps it on its parent.
+                AppEnvironment.SplitRoots = true;
+                try
+                {
+                    Root.DeletePointFromRoots(Form.Roots, Form.Roots, new PointF(160, 20));
+                }
+                finally
+                {
+                    AppEnvironment.SplitRoots = false;
+                }
+                Assert.Same(parent, child.Parent);
+                Assert.Contains(child, parent.Roots);
+                Assert.Equal(3, child.Points.Count);
+
+                // Cleaning with single points removed reaches sub roots.
+                Root.CleanRoots(Form.Roots, true);
+                Assert.DoesNotContain(single, parent.Roots);
+
+                // Of two roots with one GUID, the copy goes and the original stays.
+                Form.Roots.Add((Root)parent.Clone());
+                Root.RemoveDuplicateRoots(Form.Roots);
+                Assert.Equal(new[] { parent }, Form.Roots);
+            });
+        }
+
+        [Fact]
         public void LockToolAndLockCurrentRootLockPoints()
         {
             Setup(MainToolbarModel.WorkingTools.AddPoint);

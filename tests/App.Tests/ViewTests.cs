@@ -86,10 +86,16 @@ namespace App.Tests
                 Assert.False(Form.pnlToolbar.toolbarModel.ShowIconTitles);
                 TestHelpers.Click(Form, "mnuIconLabels_Click");
 
+                // Leaving full screen gives the main window its size back and the toolbar keeps its own.
+                Form.WindowState = FormWindowState.Normal;
+                Form.Size = new Size(1000, 700);
+                Size toolbar = Form.pnlToolbar.Size;
                 TestHelpers.Click(Form.pnlToolbar, "btnFullScreen_Click");
                 Assert.Equal(FormBorderStyle.None, Form.FormBorderStyle);
                 TestHelpers.Click(Form.pnlToolbar, "btnFullScreen_Click");
                 Assert.Equal(FormBorderStyle.Sizable, Form.FormBorderStyle);
+                Assert.Equal(new Size(1000, 700), Form.Size);
+                Assert.Equal(toolbar, Form.pnlToolbar.Size);
 
                 // Esc brings a hidden menu bar back.
                 Form.mnuMainMenu.Visible = false;
@@ -103,6 +109,43 @@ namespace App.Tests
                 Assert.Equal(new Point(96, 0), new Point(((Point)TestHelpers.Field(Form, "RulerEnd")).X - ((Point)TestHelpers.Field(Form, "RulerStart")).X, 0));
                 Form.RootCanvas.Refresh();
                 TestHelpers.Mouse("visibleCanvas_MouseUp", new PointF(136, 150));
+            });
+        }
+
+        [Fact]
+        public void AddPointLeavesOtherToolsUsableAndRangeMenusShowTheirOwnRange()
+        {
+            string image = TestHelpers.MakeRootImage(TestHelpers.TempFolder(), "tools.png", 150, 8);
+            float deleteRange = AppEnvironment.DeletePointRange;
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.NewProjectWithImages(image);
+                TestHelpers.Click(Form.pnlToolbar, "btnAddMovePoints_Click");
+                Assert.Equal(MainToolbarModel.WorkingTools.AddPoint, Form.pnlToolbar.toolbarModel.WorkingTool);
+                Assert.True(((Control)TestHelpers.Field(Form.pnlToolbar, "btnLockPoints")).Enabled);
+                Assert.True(((Control)TestHelpers.Field(Form.pnlToolbar, "btnMeasureRoots")).Enabled);
+
+                ToolStripComboBox deleteBox = (ToolStripComboBox)TestHelpers.Field(Form.pnlToolbar, "mnuDeletePointsRangeSelection");
+                AppEnvironment.DeletePointRangeAutomatic = false;
+                AppEnvironment.DeletePointRange = 2.5f;
+                try
+                {
+                    deleteBox.Text = "2.50 mm";
+                    TestHelpers.Call(Form.pnlToolbar, "mnuDeletePoints_Opening", Form.pnlToolbar, new System.ComponentModel.CancelEventArgs());
+                    Assert.Equal(2.5f.ToString("0.00"), deleteBox.Text);
+
+                    // Text left half typed opens the menus all the same.
+                    deleteBox.Text = "2.5x";
+                    TestHelpers.Call(Form.pnlToolbar, "mnuDeletePoints_Opening", Form.pnlToolbar, new System.ComponentModel.CancelEventArgs());
+                    ToolStripComboBox addBox = (ToolStripComboBox)TestHelpers.Field(Form.pnlToolbar, "mnuAddPointsRangeSelection");
+                    addBox.Text = "1.5x";
+                    TestHelpers.Call(Form.pnlToolbar, "mnuAddPoints_Opening", Form.pnlToolbar, new System.ComponentModel.CancelEventArgs());
+                    Assert.Equal(8, addBox.Items.Count);
+                }
+                finally
+                {
+                    AppEnvironment.DeletePointRange = deleteRange;
+                }
             });
         }
     }
