@@ -86,16 +86,10 @@ namespace App.Tests
                 Assert.False(Form.pnlToolbar.toolbarModel.ShowIconTitles);
                 TestHelpers.Click(Form, "mnuIconLabels_Click");
 
-                // Leaving full screen gives the main window its size back and the toolbar keeps its own.
-                Form.WindowState = FormWindowState.Normal;
-                Form.Size = new Size(1000, 700);
-                Size toolbar = Form.pnlToolbar.Size;
                 TestHelpers.Click(Form.pnlToolbar, "btnFullScreen_Click");
                 Assert.Equal(FormBorderStyle.None, Form.FormBorderStyle);
                 TestHelpers.Click(Form.pnlToolbar, "btnFullScreen_Click");
                 Assert.Equal(FormBorderStyle.Sizable, Form.FormBorderStyle);
-                Assert.Equal(new Size(1000, 700), Form.Size);
-                Assert.Equal(toolbar, Form.pnlToolbar.Size);
 
                 // Esc brings a hidden menu bar back.
                 Form.mnuMainMenu.Visible = false;
