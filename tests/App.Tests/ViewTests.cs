@@ -107,6 +107,44 @@ namespace App.Tests
         }
 
         [Fact]
+        public void PreviousRootsShowEveryEarlierSessionOfTheWindow()
+        {
+            string folder = TestHelpers.TempFolder();
+            string[] images = new string[3];
+            for (int s = 1; s <= 3; s++)
+            {
+                images[s - 1] = TestHelpers.MakeRootImage(folder, string.Format("PREV_T001_L001_20.06.08_045021PM_00{0}_BMS.png", s), 150, 8);
+            }
+            ProgramFixture.Ui(() =>
+            {
+                TestHelpers.NewProjectWithImages(images);
+                Project project = AppEnvironment.CurrentProject;
+                Rectangle bounds = Form.Bounds;
+                Form.Bounds = new Rectangle(0, 0, 1200, 900);
+                project.LoadScan(0, 0, 0);
+                Form.UpdateSessionImage(true);
+                TestHelpers.UseTool(MainToolbarModel.WorkingTools.AddPoint);
+                TestHelpers.Drag(new PointF(40, 60), new PointF(360, 60));
+
+                // Seen from the third session, the first session's root shows beside the second's none.
+                project.LoadScan(0, 0, 2);
+                Form.UpdateSessionImage(true);
+                Form.RootCanvas.Refresh();
+                Point root = Point.Round(Form.getScreenPos(new PointF(200, 60)));
+                Bitmap hidden = Screenshot(Form.RootCanvas);
+                TestHelpers.Click(Form, "mnuShowPreviousRoots_Click");
+                Form.RootCanvas.Refresh();
+                Bitmap shown = Screenshot(Form.RootCanvas);
+                TestHelpers.Click(Form, "mnuShowPreviousRoots_Click");
+                Form.Bounds = bounds;
+                int changed = 0;
+                for (int y = root.Y - 5; y <= root.Y + 5; y++)
+                    if (hidden.GetPixel(root.X, y) != shown.GetPixel(root.X, y)) changed++;
+                Assert.True(changed > 0);
+            });
+        }
+
+        [Fact]
         public void AddPointLeavesOtherToolsUsableAndRangeMenusShowTheirOwnRange()
         {
             string image = TestHelpers.MakeRootImage(TestHelpers.TempFolder(), "tools.png", 150, 8);
