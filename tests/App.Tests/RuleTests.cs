@@ -70,6 +70,15 @@ namespace App.Tests
         }
 
         [Fact]
+        public void ThreeCharacterValueGetsItsOwnFontSize()
+        {
+            Label value = new Label();
+            value.Text = "abc";
+            FontUtil.ResizeFont(value);
+            Assert.Equal(25 * Program.scaleFactor, value.Font.Size, 1);
+        }
+
+        [Fact]
         public void GradientPeaksFindDarkValleyAcrossRows()
         {
             // A dark valley down column 30, steeper on its right, and a little lighter further down.
