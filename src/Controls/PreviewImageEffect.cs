@@ -283,10 +283,7 @@ namespace RootSnap.Controls
         private void updatePreviewPanelThumbnails()
         {
             // The previews made last time are released before new ones replace them.
-            foreach (PictureBox pic in new PictureBox[] { picPreviewImage1, picPreviewImage2, picPreviewImage4, picPreviewImage5, picPreviewImage6 })
-            {
-                if (pic.Image != null) pic.Image.Dispose();
-            }
+            disposePreviewImages();
             if (currentPreviewMode == MainForm.ImageAdjustmentType.Gamma)
             {
                 originalValue = 1;
@@ -509,6 +506,14 @@ namespace RootSnap.Controls
             }
         }
 
+        private void disposePreviewImages()
+        {
+            foreach (PictureBox pic in new PictureBox[] { picPreviewImage1, picPreviewImage2, picPreviewImage4, picPreviewImage5, picPreviewImage6 })
+            {
+                if (pic.Image != null) pic.Image.Dispose();
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -518,10 +523,7 @@ namespace RootSnap.Controls
             // The thumbnails and the previews made from them go with the control.
             if (disposing)
             {
-                foreach (PictureBox pic in new PictureBox[] { picPreviewImage1, picPreviewImage2, picPreviewImage4, picPreviewImage5, picPreviewImage6 })
-                {
-                    if (pic.Image != null) pic.Image.Dispose();
-                }
+                disposePreviewImages();
                 if (previewPanelThumbnailImage != null) previewPanelThumbnailImage.Dispose();
                 if (previewPanelThumbnailImage2 != null) previewPanelThumbnailImage2.Dispose();
             }

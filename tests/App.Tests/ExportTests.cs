@@ -40,6 +40,29 @@ namespace App.Tests
             return float.Parse(aText, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Exports through File > Export to aCsv: aChooseFields sets the field tree, the wizard is
+        /// stepped through, images are included where asked, and the offer to open the file is
+        /// declined.
+        /// </summary>
+        private static void Export(string aCsv, Action<ExportData> aChooseFields, bool aIncludeImages)
+        {
+            TestHelpers.WhenShown(() =>
+            {
+                ExportData export = Application.OpenForms.OfType<ExportData>().FirstOrDefault(f => f.Visible);
+                if (export == null) return false;
+                ((TextBox)TestHelpers.Field(export, "txtExportFile")).Text = aCsv;
+                aChooseFields(export);
+                TestHelpers.Click(export, "btnNext_Click");
+                TestHelpers.Click(export, "btnNext_Click");
+                if (aIncludeImages) TestHelpers.Click(export, "lblIncludeImages_Click");
+                TestHelpers.AnswerMessageBox(DialogResult.No);
+                TestHelpers.Click(export, "btnNext_Click");
+                return true;
+            });
+            TestHelpers.Click(Form, "exportProjectToolStripMenuItem_Click");
+        }
+
         [Fact]
         public void ExportWritesRowsOfEachSessionAndRootAndImagesAndKeepsNumbering()
         {
@@ -67,21 +90,11 @@ namespace App.Tests
                 project.LoadScan(0, 0, 0);
                 Form.UpdateSessionImage(true);
 
-                TestHelpers.WhenShown(() =>
+                Export(csv, export =>
                 {
-                    ExportData export = Application.OpenForms.OfType<ExportData>().FirstOrDefault(f => f.Visible);
-                    if (export == null) return false;
-                    ((TextBox)TestHelpers.Field(export, "txtExportFile")).Text = csv;
                     TreeNode pointFields = (TreeNode)TestHelpers.Field(export, "nPointFields");
                     foreach (TreeNode field in pointFields.Nodes) field.ImageIndex = 1;
-                    TestHelpers.Click(export, "btnNext_Click");
-                    TestHelpers.Click(export, "btnNext_Click");
-                    TestHelpers.Click(export, "lblIncludeImages_Click");
-                    TestHelpers.AnswerMessageBox(DialogResult.No);
-                    TestHelpers.Click(export, "btnNext_Click");
-                    return true;
-                });
-                TestHelpers.Click(Form, "exportProjectToolStripMenuItem_Click");
+                }, true);
 
                 string[] lines = File.ReadAllLines(csv);
                 List<string[]> sessions = Table(lines, "Tube Ordinal,Window Ordinal,Session Ordinal,Date & Time");
@@ -134,19 +147,10 @@ namespace App.Tests
                 Root branch = new Root(parent, 2, new List<PointF> { new PointF(100, 120), new PointF(120, 60) }, Color.Red);
                 parent.Roots.Add(branch);
 
-                TestHelpers.WhenShown(() =>
+                Export(csv, export =>
                 {
-                    ExportData export = Application.OpenForms.OfType<ExportData>().FirstOrDefault(f => f.Visible);
-                    if (export == null) return false;
-                    ((TextBox)TestHelpers.Field(export, "txtExportFile")).Text = csv;
                     foreach (TreeNode field in ((TreeNode)TestHelpers.Field(export, "nTubeFields")).Nodes) field.ImageIndex = 0;
-                    TestHelpers.Click(export, "btnNext_Click");
-                    TestHelpers.Click(export, "btnNext_Click");
-                    TestHelpers.AnswerMessageBox(DialogResult.No);
-                    TestHelpers.Click(export, "btnNext_Click");
-                    return true;
-                });
-                TestHelpers.Click(Form, "exportProjectToolStripMenuItem_Click");
+                }, false);
 
                 string[] lines = File.ReadAllLines(csv);
                 Assert.DoesNotContain(lines, l => l.StartsWith("Tube ID,Tube Ordinal,Root Count"));
