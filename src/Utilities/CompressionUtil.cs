@@ -66,7 +66,7 @@ namespace RootSnap.Utilities
                 }
                 zip.Dispose();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -156,17 +156,15 @@ namespace RootSnap.Utilities
                 // entries while enumerating the collection would invalidate the loop.
                 foreach (string zippedFile in zipFile.EntryFileNames)
                 {
-                    string fileName = zippedFile;
-                    if (fileName.StartsWith(aFileName))
-                        toDelete.Add(fileName);
+                    if (zippedFile.StartsWith(aFileName))
+                        toDelete.Add(zippedFile);
                 }
 
                 if(toDelete.Count() > 0)
                 {
                     foreach(string zippedFile in toDelete)
                     {
-                        string fileName = zippedFile;
-                        zipFile.RemoveEntry(fileName);
+                        zipFile.RemoveEntry(zippedFile);
                     }
                 }
                 zipFile.Save();
@@ -199,7 +197,7 @@ namespace RootSnap.Utilities
                 }
                 zipFile.Dispose();
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             return found;
@@ -242,7 +240,7 @@ namespace RootSnap.Utilities
                 }
                 zipFile.Dispose();
             }
-            catch (Exception e)
+            catch (Exception)
             {
             }
             return found;
@@ -286,7 +284,7 @@ namespace RootSnap.Utilities
 
                 zipFile.Dispose();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // An error here is not caught, so a file that is neither zip nor gzip throws to
                 // the caller.

@@ -97,14 +97,12 @@ namespace RootSnap.Utilities
             List<float> peaks = new List<float>();
 
 
-            float fRangeOfPeaks = rangeOfPeaks; // minimum % change for a peak to be accepted as a boundary for an outile.
-
             for (int i = 0; i < (values.Count - 1); i++)
             {
                 float currentNum = values[i];
-                if (currentNum == values.Take(values.Count).Min())
+                if (currentNum == values.Min())
                 {
-                    if ((1 - (values.Take(values.Count).Min() / values.Take(values.Count).Max())) > fRangeOfPeaks)
+                    if ((1 - (values.Min() / values.Max())) > rangeOfPeaks) // minimum % change for a peak to be accepted as a boundary for an outlier
                     {
                         peaks.Add(currentNum);
                     }
@@ -126,7 +124,6 @@ namespace RootSnap.Utilities
             int iLongestPeak = 0;
             int iFirst = 0;
             int iLast = -1;
-            float lastVal = 0.0f;
             bool bOnMin = false;
             FindPeaksResult returner = new FindPeaksResult();
 
@@ -297,8 +294,8 @@ namespace RootSnap.Utilities
         /// </summary>
         public static float GetAspectRatio(float canvasWidth, float canvasHeight, float originalWidth, float originalHeight)
         {
-            float scale = (float)canvasWidth / (float)originalWidth;
-            float scaleY = (float)canvasHeight / (float)originalHeight;
+            float scale = canvasWidth / originalWidth;
+            float scaleY = canvasHeight / originalHeight;
             return (scale < scaleY) ? scale : scaleY; // whichever scale is less gets returned
         }
 
@@ -445,12 +442,12 @@ namespace RootSnap.Utilities
         /// </summary>
         public static PointF MoveDistanceTowardsAngle(PointF pt, double angle, float aDistance)
         {
-            PointF local_pt = pt;
-            local_pt.X = (float)Math.Cos(-GeometryUtil.ToRadian(angle)) * (float)aDistance;
-            local_pt.Y = (float)Math.Sin(GeometryUtil.ToRadian(angle)) * (float)aDistance;
-            local_pt.X = (float)pt.X + local_pt.X;
-            local_pt.Y = (float)pt.Y + local_pt.Y;
-            return local_pt;
+            PointF moved = pt;
+            moved.X = (float)Math.Cos(-GeometryUtil.ToRadian(angle)) * aDistance;
+            moved.Y = (float)Math.Sin(GeometryUtil.ToRadian(angle)) * aDistance;
+            moved.X = pt.X + moved.X;
+            moved.Y = pt.Y + moved.Y;
+            return moved;
         }
 
         public static float XYToDegrees(PointF xy, PointF origin)
@@ -521,11 +518,9 @@ namespace RootSnap.Utilities
         {
             PointF direction = new PointF(endingPoint.X - startingPoint.X, endingPoint.Y - startingPoint.Y);
             float radians = (float)Math.Atan2(direction.Y, direction.X);
-            var result = radians * (180 / (float)Math.PI);
-            result += 180;
             // Maps Atan2's range onto (0,360]. A target straight along +Y gives 90 and one along
             // -Y gives 270. A target along +X, or identical points, gives 360 rather than 0.
-            result = (radians > 0 ? radians : (2 * (float)Math.PI) + radians) * 360 / (2 * (float)Math.PI);
+            float result = (radians > 0 ? radians : (2 * (float)Math.PI) + radians) * 360 / (2 * (float)Math.PI);
 
             return result;
         }

@@ -99,13 +99,11 @@ namespace RootSnap.Utilities
         public static double GetEuclideanNumberForColor(CIELab aFirstColor, CIELab aSecondColor)
         {
             double returnValue = 0;
-            // The variable names follow RGB, but here they hold the a, b and L differences. The
-            // order does not affect the distance.
-            double power2R = Math.Pow(Convert.ToDouble(aFirstColor.A) - Convert.ToDouble(aSecondColor.A), 2);
-            double power2G = Math.Pow(Convert.ToDouble(aFirstColor.B) - Convert.ToDouble(aSecondColor.B), 2);
-            double power2B = Math.Pow(Convert.ToDouble(aFirstColor.L) - Convert.ToDouble(aSecondColor.L), 2);
+            double power2A = Math.Pow(Convert.ToDouble(aFirstColor.A) - Convert.ToDouble(aSecondColor.A), 2);
+            double power2B = Math.Pow(Convert.ToDouble(aFirstColor.B) - Convert.ToDouble(aSecondColor.B), 2);
+            double power2L = Math.Pow(Convert.ToDouble(aFirstColor.L) - Convert.ToDouble(aSecondColor.L), 2);
 
-            returnValue = Math.Sqrt(power2R + power2G + power2B);
+            returnValue = Math.Sqrt(power2A + power2B + power2L);
 
             return returnValue;
         }
@@ -182,7 +180,7 @@ namespace RootSnap.Utilities
                 g.Flush();
                 g.Dispose();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Console.WriteLine("Error getting bitmap clip");
             }
@@ -681,7 +679,7 @@ namespace RootSnap.Utilities
             // Converts screen pixels to units of measure using the background image's horizontal
             // DPI, the scale and the zoom. Only the horizontal resolution is used, so images with
             // a different vertical DPI are measured along x only.
-            return (float)(((float)aPixel / aControl.BackgroundImage.HorizontalResolution) * (aControl.scaleText / aControl.Zoom));
+            return (float)((aPixel / aControl.BackgroundImage.HorizontalResolution) * (aControl.scaleText / aControl.Zoom));
         }
 
         public static float MMToPixels(float aMM, float aDPI)
@@ -693,7 +691,7 @@ namespace RootSnap.Utilities
 
         public static float InchesToPixels(float aInches, float aDPI)
         {
-            return (float)(aInches * aDPI);
+            return aInches * aDPI;
         }
 
         public static float PixelsToMM(float aPixels, float aDPI)
@@ -704,15 +702,15 @@ namespace RootSnap.Utilities
 
         public static float PixelsToInches(float aPixels, float aDPI)
         {
-            return (float)(aPixels) / (aDPI);
+            return aPixels / aDPI;
         }
 
         public static SnapToPointStatistics GetSnapToPointStatistics(Bitmap aSampleArea, Color[] aRootColors)
         {
             SnapToPointStatistics returnValue = new SnapToPointStatistics();
 
-            int xdim = aSampleArea.Height;
-            int ydim = aSampleArea.Width;
+            int height = aSampleArea.Height;
+            int width = aSampleArea.Width;
 
             CIELab[] rootColors = new CIELab[aRootColors.Length];
             for (int i = 0; i < rootColors.Length; i++)
@@ -723,15 +721,15 @@ namespace RootSnap.Utilities
             List<PixelAndColor> labPixelsInSampleArea = new List<PixelAndColor>();
             List<double> euclideanNumbers = new List<double>();
 
-            for (int y = 0; y < xdim; y++)
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < ydim; x++)
+                for (int x = 0; x < width; x++)
                 {
                     Color lColor = aSampleArea.GetPixel(x, y);
                     if (lColor.A == 255)
                     {
-                        CIELab ggg = ColorSpaceHelper.RGBtoLab(lColor);
-                        labPixelsInSampleArea.Add(new PixelAndColor(ggg, new Point(x, y)));
+                        CIELab labColor = ColorSpaceHelper.RGBtoLab(lColor);
+                        labPixelsInSampleArea.Add(new PixelAndColor(labColor, new Point(x, y)));
                     }
                 }
             }
@@ -759,10 +757,10 @@ namespace RootSnap.Utilities
 
             // The snap point is the mean position of the pixels closest in colour to the root
             // colour, so a wide spread of matches can put it between two separate roots.
-            int mostPleasoingX = (int)(temp.Average(x => x.Point.X));
-            int mostPleasoingY = (int)(temp.Average(x => x.Point.Y));
+            int mostSimilarX = (int)(temp.Average(x => x.Point.X));
+            int mostSimilarY = (int)(temp.Average(x => x.Point.Y));
             returnValue.Wonder = wonder;
-            returnValue.MostSimilarToRootColorPoint = new Point(mostPleasoingX, mostPleasoingY);
+            returnValue.MostSimilarToRootColorPoint = new Point(mostSimilarX, mostSimilarY);
 
             return returnValue;
         }
@@ -773,17 +771,12 @@ namespace RootSnap.Utilities
             float returnValue = 0;
             try
             {
-                object[] returnTuple = new object[2];
                 returnValue = 0;
 
-                float topY = 0;
-                float btmY = 0;
-                float leftX = 0;
-                float rightX = 0;
-
-                int xdim = aSampleArea.Height;
-                int ydim = aSampleArea.Width;
-
+                float leftRun = 0;
+                float rightRun = 0;
+                float upRun = 0;
+                float downRun = 0;
 
                 CIELab[] rootColors = new CIELab[aRootColors.Length];
                 for (int i = 0; i < rootColors.Length; i++)
@@ -791,23 +784,19 @@ namespace RootSnap.Utilities
                     rootColors[i] = ColorSpaceHelper.RGBtoLab(aRootColors[i]);
                 }
 
-                List<PixelAndColor> labPixelsInSampleArea = new List<PixelAndColor>();
-                List<double> aColorDistances = new List<double>();
-
                 // Each call returns the run length of root-coloured pixels from the centre in one
-                // direction. The names do not match the directions: topY holds the leftward run,
-                // btmY the rightward run, leftX the upward run and rightX the downward run.
-                topY = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Left);
-                btmY = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Right);
-                leftX = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Up);
-                rightX = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Down);
+                // direction.
+                leftRun = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Left);
+                rightRun = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Right);
+                upRun = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Up);
+                downRun = GetSoilBoundry(aSampleArea, aSuggestedCenter, rootColors, 20, SoilBoundryDirection.Down);
 
                 // P1 and P3 are the horizontal edges and P2 and P4 the vertical edges of the root
                 // around the suggested centre.
-                PointF P1 = new PointF(aSuggestedCenter.X - topY, (float)aSuggestedCenter.Y);
-                PointF P2 = new PointF((float)aSuggestedCenter.X, aSuggestedCenter.Y - leftX);
-                PointF P3 = new PointF(aSuggestedCenter.X + btmY, (float)aSuggestedCenter.Y);
-                PointF P4 = new PointF((float)aSuggestedCenter.X, aSuggestedCenter.Y + rightX);
+                PointF P1 = new PointF(aSuggestedCenter.X - leftRun, (float)aSuggestedCenter.Y);
+                PointF P2 = new PointF((float)aSuggestedCenter.X, aSuggestedCenter.Y - upRun);
+                PointF P3 = new PointF(aSuggestedCenter.X + rightRun, (float)aSuggestedCenter.Y);
+                PointF P4 = new PointF((float)aSuggestedCenter.X, aSuggestedCenter.Y + downRun);
 
                 PointF newCenterPoint1 = GeometryUtil.GetPointBetween(P1, P2);
                 PointF newCenterPoint2 = GeometryUtil.GetPointBetween(P3, P4);
@@ -828,8 +817,7 @@ namespace RootSnap.Utilities
                 allDistances.Add(distH2);
                 allDistances.Add(distV2);
 
-                returnValue = leftX + rightX;
-                // Only this last assignment takes effect. The width is the smallest of the four
+                // The width is the smallest of the four
                 // edge distances, so the narrower cross-section of the root is reported.
                 returnValue = allDistances.Min();
 
@@ -858,8 +846,7 @@ namespace RootSnap.Utilities
 
         private static float GetSoilBoundry(Bitmap aSampleArea, Point aSuggestedCenter, CIELab[] aRootColors, double aColorWonder, SoilBoundryDirection aDirection)
         {
-            float returnValue = 0;
-            List<CIELab> aColorDistances = new List<CIELab>();
+            List<CIELab> labColors = new List<CIELab>();
             if (aDirection == SoilBoundryDirection.Left)
             {
                 // The loop stops at i > 0, so column 0 (and row 0 in the Up branch) is never
@@ -867,8 +854,8 @@ namespace RootSnap.Utilities
                 for (int i = aSuggestedCenter.X; i > 0; i--)
                 {
                     Color lColor = aSampleArea.GetPixel(i, aSuggestedCenter.Y);
-                    CIELab ggg = ColorSpaceHelper.RGBtoLab(lColor);
-                    aColorDistances.Add(ggg);
+                    CIELab labColor = ColorSpaceHelper.RGBtoLab(lColor);
+                    labColors.Add(labColor);
                 }
             }
             else if (aDirection == SoilBoundryDirection.Right)
@@ -876,8 +863,8 @@ namespace RootSnap.Utilities
                 for (int i = aSuggestedCenter.X; i < aSampleArea.Width; i++)
                 {
                     Color lColor = aSampleArea.GetPixel(i, aSuggestedCenter.Y);
-                    CIELab ggg = ColorSpaceHelper.RGBtoLab(lColor);
-                    aColorDistances.Add(ggg);
+                    CIELab labColor = ColorSpaceHelper.RGBtoLab(lColor);
+                    labColors.Add(labColor);
                 }
             }
             else if (aDirection == SoilBoundryDirection.Down)
@@ -885,8 +872,8 @@ namespace RootSnap.Utilities
                 for (int i = aSuggestedCenter.Y; i < aSampleArea.Height; i++)
                 {
                     Color lColor = aSampleArea.GetPixel(aSuggestedCenter.X, i);
-                    CIELab ggg = ColorSpaceHelper.RGBtoLab(lColor);
-                    aColorDistances.Add(ggg);
+                    CIELab labColor = ColorSpaceHelper.RGBtoLab(lColor);
+                    labColors.Add(labColor);
                 }
             }
             else if (aDirection == SoilBoundryDirection.Up)
@@ -894,29 +881,27 @@ namespace RootSnap.Utilities
                 for (int i = aSuggestedCenter.Y; i > 0; i--)
                 {
                     Color lColor = aSampleArea.GetPixel(aSuggestedCenter.X, i);
-                    CIELab ggg = ColorSpaceHelper.RGBtoLab(lColor);
-                    aColorDistances.Add(ggg);
+                    CIELab labColor = ColorSpaceHelper.RGBtoLab(lColor);
+                    labColors.Add(labColor);
                 }
             }
 
-            double[] arrayOfColDistances = new double[aColorDistances.Count];
-
             // This requires at least one sample: when the centre is at column 0 or row 0, the Left
             // and Up branches collect nothing, and Average throws.
-            double average = aColorDistances.Average(x => GetEuclideanNumberForColor(x, aRootColors[0]));
+            double average = labColors.Average(x => GetEuclideanNumberForColor(x, aRootColors[0]));
 
             // Counts only the unbroken run of pixels within aColorWonder Lab units of the first
             // root colour, starting at the centre pixel itself. If the centre pixel does not
             // match, the result is 0.
-            return aColorDistances.TakeWhile(x => GetEuclideanNumberForColor(x, aRootColors[0]) < aColorWonder).Count();
+            return labColors.TakeWhile(x => GetEuclideanNumberForColor(x, aRootColors[0]) < aColorWonder).Count();
         }
 
         public static double GetRootPixels(Bitmap aSampleArea, Color[] aRootColors)
         {
             GraphicsUtil.SnapToPointStatistics returnValue = new GraphicsUtil.SnapToPointStatistics();
 
-            int xdim = aSampleArea.Height;
-            int ydim = aSampleArea.Width;
+            int height = aSampleArea.Height;
+            int width = aSampleArea.Width;
 
             CIELab[] rootColors = new CIELab[aRootColors.Length];
             for (int i = 0; i < rootColors.Length; i++)
@@ -927,15 +912,15 @@ namespace RootSnap.Utilities
             List<PixelAndColor> labPixelsInSampleArea = new List<PixelAndColor>();
             List<double> euclideanNumbers = new List<double>();
 
-            for (int y = 0; y < xdim; y++)
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < ydim; x++)
+                for (int x = 0; x < width; x++)
                 {
                     Color lColor = aSampleArea.GetPixel(x, y);
                     if (lColor.A == 255)
                     {
-                        CIELab ggg = ColorSpaceHelper.RGBtoLab(lColor);
-                        labPixelsInSampleArea.Add(new PixelAndColor(ggg, new Point(x, y)));
+                        CIELab labColor = ColorSpaceHelper.RGBtoLab(lColor);
+                        labPixelsInSampleArea.Add(new PixelAndColor(labColor, new Point(x, y)));
                     }
                 }
             }
@@ -955,9 +940,9 @@ namespace RootSnap.Utilities
                 temp = labPixelsInSampleArea.FindAll(x => GetEuclideanNumberForColor(x.Color, rootColors[0]) / 450 < wonder).ToArray();
             }
 
-            int mostPleasoingX = (int)(temp.Average(x => x.Point.X));
-            int mostPleasoingY = (int)(temp.Average(x => x.Point.Y));
-            returnValue.MostSimilarToRootColorPoint = new Point(mostPleasoingX, mostPleasoingY);
+            int mostSimilarX = (int)(temp.Average(x => x.Point.X));
+            int mostSimilarY = (int)(temp.Average(x => x.Point.Y));
+            returnValue.MostSimilarToRootColorPoint = new Point(mostSimilarX, mostSimilarY);
 
             // The value returned is the final radius, not a pixel count, and the computed snap
             // point is discarded.

@@ -135,11 +135,11 @@ namespace RootSnap.Utilities
                 avg = data.Average();
                 for (int i = 0; i < number; i++)
                 {
-                    sum = sum + (float)Math.Pow(((double)data[i] - avg), 2.0);
+                    sum = sum + (float)Math.Pow((data[i] - avg), 2.0);
                 }
 
                 // Population deviation with an n divisor, e.g. {2, 4} gives sqrt(2 / 2) = 1.
-                result = (float)(Math.Sqrt(SafeDivide(sum, (float)number)));
+                result = (float)(Math.Sqrt(SafeDivide(sum, number)));
             }
             catch (Exception)
             {

@@ -43,14 +43,14 @@ namespace RootSnap.Utilities
 					PointF point = aRoot.Points[i];
 					// The point data is looked up by the old location before the offset is
 					// applied, since after the move it would no longer match.
-					PointData aPointData = PointData.FindPointData(point, aRoot.PointData);
+					PointData pointData = PointData.FindPointData(point, aRoot.PointData);
 					point.X = point.X + aPointOffset.X;
 					point.Y = point.Y + aPointOffset.Y;
 					aRoot.Points[i] = point;
 
-					if (aPointData != null)
+					if (pointData != null)
 					{
-						aPointData.Location = point;
+						pointData.Location = point;
 					}					
 				}
 			              
@@ -97,10 +97,10 @@ namespace RootSnap.Utilities
 
                         // Looked up by the old location, which still identifies the point data
                         // because only the list entry has changed so far.
-                        PointData aPointData = PointData.FindPointData(aCurrentPoint, aRoot.PointData);
-                        if (aPointData != null)
+                        PointData pointData = PointData.FindPointData(aCurrentPoint, aRoot.PointData);
+                        if (pointData != null)
                         {
-                            aPointData.Location = aNewPoint;
+                            pointData.Location = aNewPoint;
                         }
                     }
                 }

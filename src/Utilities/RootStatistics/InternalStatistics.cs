@@ -305,8 +305,7 @@ namespace RootSnap.Utilities.RootStatistics
         /// </summary>
         public static float getRootAngle(float aTubeAngle, PointF aFirstPoint, PointF aLastPoint)
         {
-            float angle = 0;
-            angle = (float)GeometryUtil.PointPairToBearingDegrees(aFirstPoint, aLastPoint);
+            float angle = GeometryUtil.PointPairToBearingDegrees(aFirstPoint, aLastPoint);
             // Shifts the bearing by 90 minus the tube angle. For example, with a 45 degree tube a
             // bearing of 0 becomes 45.
             angle = 90 - aTubeAngle + angle;
