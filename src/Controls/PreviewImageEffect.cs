@@ -383,17 +383,17 @@ namespace RootSnap.Controls
         private void picPreviewImage_Click(object sender, EventArgs e)
         {
             PictureBox picPreviewImg = (PictureBox)sender;
-            float value1 = 1;
+            float tagValue = 1;
             if ( picPreviewImg.Tag != null)
             {
                 // Tag is unboxed here, so it must hold a boxed float. An int or double stored
                 // there would throw InvalidCastException. Every Tag set in
                 // updatePreviewPanelThumbnails is a float.
-                value1 = (float)picPreviewImg.Tag;
+                tagValue = (float)picPreviewImg.Tag;
             }
             // Clamped to 0..2 before storing. Clicking a preview makes its value the new centre of
             // the five previews.
-            float newValue = getValue(value1, 0f, 2f);
+            float newValue = getValue(tagValue, 0f, 2f);
              
             if (currentPreviewMode == MainForm.ImageAdjustmentType.Gamma)
             {
@@ -414,7 +414,7 @@ namespace RootSnap.Controls
 
             // The slider truncates while the chosen value keeps its precision. A tag of 0.855 puts
             // the slider at 85 and the label at "85.00%", yet 0.855 is the value later applied.
-            trkStrength.Value = (int)(getValue(value1 * 100, (float)trkStrength.Minimum, (float)trkStrength.Maximum));
+            trkStrength.Value = (int)(getValue(tagValue * 100, (float)trkStrength.Minimum, (float)trkStrength.Maximum));
 
             float value = ((float)trkStrength.Value / 100.0f);
             lblPreviewPanelValue.Text = (value * 100).ToString("0.00") + "%";

@@ -240,7 +240,7 @@ namespace RootSnap.Dialogs.Controls
         private double zoomFactor = 1.0;
         private Image imgT = null;
         private Bitmap bufferImage = null;
-        private Bitmap graphicsB = null;
+        private Bitmap clipBuffer = null;
         Font rulerFont = new Font("Segoe UI", 18, FontStyle.Bold);
         Brush rulerBrush = new SolidBrush(Color.FromArgb(200,Color.White));
         Pen rulerPen = new Pen(Color.FromArgb(200, Color.White), 3);
@@ -471,7 +471,7 @@ namespace RootSnap.Dialogs.Controls
             bufferGraphics.CompositingQuality = CompositingQuality.Default;
             // The ruler label shows how many millimetres of the scan HorizontalResolution screen
             // pixels cover at the current zoom, using the scan's DPI.
-            string textOfMatt = GraphicsUtil.PixelsToMM((float)(bufferImage.HorizontalResolution / zoomFactor), AppEnvironment.CurrentProject.CurrentScan.DPI.Width).ToString("##.##") + " mm";
+            string rulerText = GraphicsUtil.PixelsToMM((float)(bufferImage.HorizontalResolution / zoomFactor), AppEnvironment.CurrentProject.CurrentScan.DPI.Width).ToString("##.##") + " mm";
             int rightPanelOffset = 0;
             // Moves the ruler left of any visible detail panels, plus a 50 px margin.
             if (Program.MainForm.pnlRootDetails.Visible || Program.MainForm.pnlPointDetails.Visible)
@@ -480,7 +480,7 @@ namespace RootSnap.Dialogs.Controls
                 if (Program.MainForm.pnlPointDetails.Visible) rightPanelOffset += Program.MainForm.pnlPointDetails.Width;
                 rightPanelOffset += 50;
             }
-            bufferGraphics.DrawString(textOfMatt, rulerFont, rulerBrush, (this.Width - 60 - rightPanelOffset) - bufferGraphics.MeasureString(textOfMatt, rulerFont).Width / 2f, this.Height - 50);
+            bufferGraphics.DrawString(rulerText, rulerFont, rulerBrush, (this.Width - 60 - rightPanelOffset) - bufferGraphics.MeasureString(rulerText, rulerFont).Width / 2f, this.Height - 50);
 
             bufferGraphics.DrawLine(rulerPen, this.Width - 25 - rightPanelOffset - 65, this.Height - 50 - 10, this.Width - 25 - rightPanelOffset, this.Height - 50 - 10);
             bufferGraphics.DrawLine(rulerPen2, this.Width - 59 - rightPanelOffset, this.Height - 59, this.Width - 59 - rightPanelOffset, this.Height - 59 - 100);
@@ -512,7 +512,7 @@ namespace RootSnap.Dialogs.Controls
 
                 // Spans from the origin to the clip's bottom-right corner, because the buffer is
                 // drawn at 0,0.
-                Rectangle e_clipRectangle = new Rectangle(0, 0, e.ClipRectangle.Width + e.ClipRectangle.Left, e.ClipRectangle.Height + e.ClipRectangle.Top);
+                Rectangle bufferArea = new Rectangle(0, 0, e.ClipRectangle.Width + e.ClipRectangle.Left, e.ClipRectangle.Height + e.ClipRectangle.Top);
                 if (bufferImage == null || (bufferImage.Width != this.Width || bufferImage.Height != this.Height))
                 {
                     // Made from the screen Graphics so it carries the screen resolution, which the zoom
@@ -521,20 +521,20 @@ namespace RootSnap.Dialogs.Controls
                 }
                 // The intermediate bitmap is reallocated only when that extent changes. The old
                 // one is disposed first.
-                if ((graphicsB == null || graphicsB.Width != e_clipRectangle.Width || graphicsB.Height != e_clipRectangle.Height))
+                if ((clipBuffer == null || clipBuffer.Width != bufferArea.Width || clipBuffer.Height != bufferArea.Height))
                 {
 
-                    if (graphicsB != null)
+                    if (clipBuffer != null)
                     {
-                        graphicsB.Dispose();
+                        clipBuffer.Dispose();
                     }
-                    graphicsB = new Bitmap(e_clipRectangle.Width, e_clipRectangle.Height, e.Graphics);
+                    clipBuffer = new Bitmap(bufferArea.Width, bufferArea.Height, e.Graphics);
                 }
 
                 try
                 {
 
-                    Graphics g = Graphics.FromImage(graphicsB);
+                    Graphics g = Graphics.FromImage(clipBuffer);
                     ManuallyPaint(g);
                     try
                     {
@@ -546,7 +546,7 @@ namespace RootSnap.Dialogs.Controls
                     {
                         Console.WriteLine(ex.ToString());
                     }
-                    e.Graphics.DrawImageUnscaled(graphicsB, 0, 0);
+                    e.Graphics.DrawImageUnscaled(clipBuffer, 0, 0);
                     g.Dispose();
                 }
                 catch (Exception ex)
@@ -663,14 +663,14 @@ namespace RootSnap.Dialogs.Controls
             {
                 if (pnlPreview.BackColor == Color.SlateGray) pnlPreview.BackColor = Color.Black;
                 e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(10, Color.Black)), 0, 0, picThumbnail.Width, picThumbnail.Height);
-                double s_a = (selectedArea.Height + selectedArea.Width) / 2;
+                double cellSize = (selectedArea.Height + selectedArea.Width) / 2;
                 // The grid is drawn only when cells average more than 30 thumbnail pixels. Line
                 // alpha equals that size, capped at 255, so the grid fades as cells shrink.
-                if (ShowGrid == true && s_a > 30)
+                if (ShowGrid == true && cellSize > 30)
                 {
                     int x = 0;
                     int y = 0;
-                    Pen gridPen = new Pen(Color.FromArgb((int)Math.Min(s_a, 255), 96, 96, 96), 1);
+                    Pen gridPen = new Pen(Color.FromArgb((int)Math.Min(cellSize, 255), 96, 96, 96), 1);
                     float rows = (float)picThumbnail.Height / (float)selectedArea.Height;
                     float cols = (float)picThumbnail.Width / (float)selectedArea.Width;
                     for (y = 0; y < rows; y++)

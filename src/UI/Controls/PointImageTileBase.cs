@@ -30,17 +30,17 @@ namespace RootSnap.UI.Controls
 		    // zoom, truncated, reaches aMaxSize. For an 800 px image and aMaxSize 200 this stops
 		    // near 2.0, where 800/2/2 = 200. A step may pass over the exact value, so reaching it
 		    // is enough.
-		    double mZoom = this.maxZoom;
+		    double zoom = this.maxZoom;
 		    while (start)
 		    {
-                    float mw = BackgroundImage.Width / (float)mZoom;
-                    mw /= 2;
-                    int mS = (int)mw;
-                    if (mS >= aMaxSize)
+                    float halfWidth = BackgroundImage.Width / (float)zoom;
+                    halfWidth /= 2;
+                    int halfWidthPixels = (int)halfWidth;
+                    if (halfWidthPixels >= aMaxSize)
 			{
                 break;
 			}
-		    mZoom = mZoom - .01;
+		    zoom = zoom - .01;
 		    }
             // The limits are reset to fixed values after the search, so the search result is used
             // only when the current zoom falls outside them.
@@ -48,7 +48,7 @@ namespace RootSnap.UI.Controls
             minZoom = 0.1f;
 		    if (zoomFactor > maxZoom || zoomFactor < minZoom)
 		    {
-				zoomFactor = mZoom;
+				zoomFactor = zoom;
 		    }
 	    }
 
@@ -95,7 +95,7 @@ namespace RootSnap.UI.Controls
         public int currentY = 0;
         private Bitmap mRawImage = null;
         private Bitmap buffer = null;
-        private Bitmap graphicsB = null;
+        private Bitmap clipBuffer = null;
         private bool showPixels = true;
         public PointF drawingOffset = PointF.Empty;
         private PointF realDrawingOffset = PointF.Empty;
@@ -148,23 +148,23 @@ namespace RootSnap.UI.Controls
                         }
 
                         // create a buffer reaching to the clipping's far corner to save processing power
-                        if ((this.graphicsB == null) || (e.ClipRectangle.Right != this.graphicsB.Width) ||
-                            (e.ClipRectangle.Bottom != this.graphicsB.Height))
+                        if ((this.clipBuffer == null) || (e.ClipRectangle.Right != this.clipBuffer.Width) ||
+                            (e.ClipRectangle.Bottom != this.clipBuffer.Height))
                         {
-                            if (this.graphicsB != null)
-                                this.graphicsB.Dispose();
+                            if (this.clipBuffer != null)
+                                this.clipBuffer.Dispose();
                             // The bitmap takes its resolution from the screen Graphics. It spans
                             // from the origin, because it is drawn back at 0,0.
-                            this.graphicsB = new Bitmap(e.ClipRectangle.Right, e.ClipRectangle.Bottom, e.Graphics);
+                            this.clipBuffer = new Bitmap(e.ClipRectangle.Right, e.ClipRectangle.Bottom, e.Graphics);
                         }
 
-                        Graphics gg = Graphics.FromImage(graphicsB);
+                        Graphics bufferGraphics = Graphics.FromImage(clipBuffer);
 
-                        ManuallyPaint(gg);
+                        ManuallyPaint(bufferGraphics);
 
-                        base.OnPaint(new PaintEventArgs(gg, e.ClipRectangle));
-                        e.Graphics.DrawImageUnscaled(graphicsB, 0, 0);
-                        gg.Dispose();
+                        base.OnPaint(new PaintEventArgs(bufferGraphics, e.ClipRectangle));
+                        e.Graphics.DrawImageUnscaled(clipBuffer, 0, 0);
+                        bufferGraphics.Dispose();
                     }
                 }
             }

@@ -123,43 +123,43 @@ namespace RootSnap.UI.Controls
                 // 39.8 mm give 0 and 40. The running sum is kept as a float and is only truncated
                 // when it is stored.
                 imgMinimumSize.Add((int)currentEnd);
-                Scan tempWinScanPixel = AppEnvironment.CurrentProject.GetScan(AppEnvironment.CurrentProject.CurrentTube.TubeNumber, AppEnvironment.CurrentProject.CurrentScan.ScanNumber, windowScan);
+                Scan scan = AppEnvironment.CurrentProject.GetScan(AppEnvironment.CurrentProject.CurrentTube.TubeNumber, AppEnvironment.CurrentProject.CurrentScan.ScanNumber, windowScan);
                 
-                if (tempWinScanPixel != null)
+                if (scan != null)
                 {
-                    Scan.LoadThumbnailImages(tempWinScanPixel, AppEnvironment.CurrentProject.Filename);
+                    Scan.LoadThumbnailImages(scan, AppEnvironment.CurrentProject.Filename);
                 }
 
                 // Windows without a thumbnail still count toward depth and the largest size. Their
                 // DPI is taken as 96 so they match the placeholder canvas drawn later.
-                if (tempWinScanPixel == null || tempWinScanPixel.AdjustedImageThumbnail == null)
+                if (scan == null || scan.AdjustedImageThumbnail == null)
                 {
-                    currentEnd += tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height;
+                    currentEnd += scan.ActualCroppedImagePhysicalSizeInMM.Height;
                     
-                    if (tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width > maxDimensionWidth.Width)
+                    if (scan.ActualCroppedImagePhysicalSizeInMM.Width > maxDimensionWidth.Width)
                     {
-                        maxDimensionWidth = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM;
+                        maxDimensionWidth = scan.ActualCroppedImagePhysicalSizeInMM;
                         maxDimensionWidthInch = new SizeF(96, 96);
                     }
-                    if (tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height > maxDimensionHeight.Height)
+                    if (scan.ActualCroppedImagePhysicalSizeInMM.Height > maxDimensionHeight.Height)
                     {
-                        maxDimensionHeight = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM;
+                        maxDimensionHeight = scan.ActualCroppedImagePhysicalSizeInMM;
                         maxDimensionHeightInch = new SizeF(96, 96);
                     }
                 }
                 else
                 {
-                    currentEnd += tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height;
+                    currentEnd += scan.ActualCroppedImagePhysicalSizeInMM.Height;
                     
-                    if (tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width > maxDimensionWidth.Width)
+                    if (scan.ActualCroppedImagePhysicalSizeInMM.Width > maxDimensionWidth.Width)
                     {
-                        maxDimensionWidth = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM;
-                        maxDimensionWidthInch = tempWinScanPixel.DPI;
+                        maxDimensionWidth = scan.ActualCroppedImagePhysicalSizeInMM;
+                        maxDimensionWidthInch = scan.DPI;
                     }
-                    if (tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height > maxDimensionHeight.Height)
+                    if (scan.ActualCroppedImagePhysicalSizeInMM.Height > maxDimensionHeight.Height)
                     {
-                        maxDimensionHeight = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM;
-                        maxDimensionHeightInch = tempWinScanPixel.DPI;
+                        maxDimensionHeight = scan.ActualCroppedImagePhysicalSizeInMM;
+                        maxDimensionHeightInch = scan.DPI;
                     }
                 }
                 cnt++;
@@ -187,7 +187,7 @@ namespace RootSnap.UI.Controls
             int count = 0;
             foreach (int windowScan in AppEnvironment.CurrentProject.CurrentTube.GetWindows(AppEnvironment.CurrentProject.CurrentScan.ScanNumber))
             {
-                Scan tempWinScanPixel = AppEnvironment.CurrentProject.GetScan(AppEnvironment.CurrentProject.CurrentTube.TubeNumber, AppEnvironment.CurrentProject.CurrentScan.ScanNumber, windowScan);
+                Scan scan = AppEnvironment.CurrentProject.GetScan(AppEnvironment.CurrentProject.CurrentTube.TubeNumber, AppEnvironment.CurrentProject.CurrentScan.ScanNumber, windowScan);
                 canvasSize = new Size();
                 Bitmap tempImage = null;
                 float ratioForNonImage;
@@ -202,33 +202,33 @@ namespace RootSnap.UI.Controls
                 }
                 else
                 {
-                    orgOffsetAddition = imgTotalOffsets[count - 1] + tempWinScanPixel.ImageOffset.X;
+                    orgOffsetAddition = imgTotalOffsets[count - 1] + scan.ImageOffset.X;
                 }
 
-                if (tempWinScanPixel == null || tempWinScanPixel.AdjustedImageThumbnail == null)
+                if (scan == null || scan.AdjustedImageThumbnail == null)
                 {
                     // The placeholder scale is the window's longer side divided by the reference's
                     // longer side. The biggest window gets 1, and a window half as long gets 0.5.
-                    if (tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width > tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height)
+                    if (scan.ActualCroppedImagePhysicalSizeInMM.Width > scan.ActualCroppedImagePhysicalSizeInMM.Height)
                     {
                         if (LargestScanInMM.Width > LargestScanInMM.Height)
                         {
-                            ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Width;
+                            ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Width;
                         }
                         else
                         {
-                            ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Height;
+                            ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Height;
                         }
                     }
                     else
                     {
                         if (LargestScanInMM.Width > LargestScanInMM.Height)
                         {
-                            ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Width;
+                            ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Width;
                         }
                         else
                         {
-                            ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Height;
+                            ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Height;
                         }
                     }
 
@@ -238,13 +238,12 @@ namespace RootSnap.UI.Controls
                     Size maxSize = GeometryUtil.ResizeMaintainAspectRatio(
                         225,
                         225,
-                        (int)GraphicsUtil.MMToPixels(tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width, 96f),
-                        (int)GraphicsUtil.MMToPixels(tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height, 96f));
+                        (int)GraphicsUtil.MMToPixels(scan.ActualCroppedImagePhysicalSizeInMM.Width, 96f),
+                        (int)GraphicsUtil.MMToPixels(scan.ActualCroppedImagePhysicalSizeInMM.Height, 96f));
 
                     canvasSize.Height = (int)(maxSize.Height * ratioForNonImage);
                     canvasSize.Width = (int)(maxSize.Width * ratioForNonImage);
 
-                    float ImageRatio = ratioForNonImage;
 
                     // A zero height would make the Bitmap constructor throw, so a one-pixel-high,
                     // undrawn bitmap is used instead.
@@ -264,22 +263,22 @@ namespace RootSnap.UI.Controls
                 }
                 else
                 {
-                    if (tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width > tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height)
+                    if (scan.ActualCroppedImagePhysicalSizeInMM.Width > scan.ActualCroppedImagePhysicalSizeInMM.Height)
                     {
                         if (LargestScanInMM.Width > LargestScanInMM.Height)
                         {
-                            ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Width;
+                            ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Width;
                         }
                         else
                         {
-                            ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Height;
+                            ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Height;
                         }
                     }
                     else
                     {
                         // A window scanned at the same DPI as the reference window is drawn at its
                         // thumbnail's native size.
-                        if (LargestScanInMMDPI == tempWinScanPixel.DPI)
+                        if (LargestScanInMMDPI == scan.DPI)
                         {
                             ratioForNonImage = 1;
                         }
@@ -287,24 +286,23 @@ namespace RootSnap.UI.Controls
                         {
                             if (LargestScanInMM.Width > LargestScanInMM.Height)
                             {
-                                ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Width;
+                                ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Width / LargestScanInMM.Width;
                             }
                             else
                             {
-                                ratioForNonImage = tempWinScanPixel.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Height;
+                                ratioForNonImage = scan.ActualCroppedImagePhysicalSizeInMM.Height / LargestScanInMM.Height;
                             }
                         }
                     }
 
-                    canvasSize.Width = (int)((tempWinScanPixel.AdjustedImageThumbnail.Width) * ratioForNonImage);
-                    canvasSize.Height = (int)((tempWinScanPixel.AdjustedImageThumbnail.Height) * ratioForNonImage);
+                    canvasSize.Width = (int)((scan.AdjustedImageThumbnail.Width) * ratioForNonImage);
+                    canvasSize.Height = (int)((scan.AdjustedImageThumbnail.Height) * ratioForNonImage);
 
-                    float ImageRatio = ratioForNonImage;
                     tempImage = new Bitmap(canvasSize.Width, canvasSize.Height);
                     bufferedItemGraphics = Graphics.FromImage(tempImage);
                     bufferedItemGraphics.FillRectangle(new SolidBrush(this.BackColor), new Rectangle(0, 0, canvasSize.Width, canvasSize.Height));
 
-                    float thumbOffsetX = tempWinScanPixel.ImageOffset.X;
+                    float thumbOffsetX = scan.ImageOffset.X;
                     // Negative per-window offsets are clamped to 0 so the thumbnail is not pushed
                     // left off its canvas. The accumulated offset is still added unclamped.
                     if (thumbOffsetX < 0)
@@ -316,7 +314,7 @@ namespace RootSnap.UI.Controls
                     // The ratio is applied once for OffsetAmount and again here, so the horizontal
                     // shift scales with the ratio squared. A ratio of 0.5 and an offset of 20 give
                     // a shift of 5 px.
-                    bufferedItemGraphics.DrawImage(tempWinScanPixel.AdjustedImageThumbnail, OffsetAmount * ImageRatio, 0, tempWinScanPixel.AdjustedImageThumbnail.Width * ImageRatio, tempWinScanPixel.AdjustedImageThumbnail.Height * ImageRatio);
+                    bufferedItemGraphics.DrawImage(scan.AdjustedImageThumbnail, OffsetAmount * ratioForNonImage, 0, scan.AdjustedImageThumbnail.Width * ratioForNonImage, scan.AdjustedImageThumbnail.Height * ratioForNonImage);
                 }
 
                 imgTotalOffsets.Add(orgOffsetAddition);
