@@ -324,25 +324,25 @@ namespace RootSnap {
             else if (aMenuItem.GetType() == typeof(ToolStripComboBox))
             {
                 // Starts at 0, so a combo box with no items ends up 0 wide.
-                float lNew = 0;
-                float lTest;
+                float lWidest = 0;
+                float lWidth;
                 
                 foreach ( string lText in ((ToolStripComboBox)aMenuItem).Items)
                 {
                     using (Graphics g = this.CreateGraphics())
                     {
-                        lTest = g.MeasureString(lText, aMenuItem.Font).Width;
+                        lWidth = g.MeasureString(lText, aMenuItem.Font).Width;
                     }
-                    if (lTest > lNew)
+                    if (lWidth > lWidest)
                     {
-                        lNew = lTest;
+                        lWidest = lWidth;
                     }
                 }
 
                 aMenuItem.AutoSize = false;
                 // The width is the widest item text plus 25%. For example, a widest text of 80 px
                 // gives 100.
-                aMenuItem.Width = (int)((float)(lNew * 1.25f));
+                aMenuItem.Width = (int)(lWidest * 1.25f);
             }
             else if ( aMenuItem.GetType() == typeof(ToolStripTextBox))
             {

@@ -465,8 +465,8 @@ namespace RootSnap
                 using (System.IO.Stream rstream = result.GetResponseStream())
                 using (System.IO.StreamReader sr = new System.IO.StreamReader(rstream))
                 {
-                    string sss = sr.ReadToEnd();
-                    if (!sss.Contains("sent")) { }
+                    string lResponseText = sr.ReadToEnd();
+                    if (!lResponseText.Contains("sent")) { }
                 }
             }
             catch (Exception)
@@ -523,8 +523,8 @@ namespace RootSnap
                 using (System.IO.Stream rstream = result.GetResponseStream())
                 using (System.IO.StreamReader sr = new System.IO.StreamReader(rstream))
                 {
-                    string sss = sr.ReadToEnd();
-                    if (!sss.Contains("sent")) { }
+                    string lResponseText = sr.ReadToEnd();
+                    if (!lResponseText.Contains("sent")) { }
                 }
             }
             catch (Exception)

@@ -154,7 +154,7 @@ namespace RootSnap
                         dockPointRange = GraphicsUtil.MMToPixels(AppEnvironment.DockPointRange, AppEnvironment.CurrentProject.CurrentScan.DPI.Width);
                         Root.FindNearestPointResult nearestPoint = Root.FindNearestPoint(this.Roots, mouseMoveImagePoint, (int)dockPointRange, CurrentPoint);
 
-                        #region Eliligibility for Join Check
+                        #region Eligibility for Join Check
 
                         if (nearestPoint != null)
                         {

@@ -77,7 +77,6 @@ namespace RootSnap
                 }
 
                 int loopCount = 0;
-                int direction = 1;
 
                 bool searching = true;
 
@@ -91,7 +90,6 @@ namespace RootSnap
 
                 PointF pointsToCheck = GetPointFromPointF(nextPixel);
 
-                CIELab originalPointColor;
                 List<CIELab> otherPointColors = new List<CIELab>();
 
                 // The reference colour comes from the current root's points when one is selected,
@@ -299,7 +297,7 @@ namespace RootSnap
                 // progress and undo stack on its own.
                 DetectGrowth(aRoot.Roots, aReverse);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 
             }

@@ -26,8 +26,6 @@ namespace RootSnap
         /// </summary>
         private void visibleCanvas_Paint(object sender, PaintEventArgs e)
         {
-            long len = DateTime.Now.Ticks;
-            double erDt = 0;
             #region Cached Vars
             // Each brush or pen is created only when its tool hint is actually drawn, so a frame
             // with no hint allocates nothing.
