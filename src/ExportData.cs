@@ -139,13 +139,13 @@ namespace RootSnap {
 			this.rootFields = new string[20] { "Tube ID", "Tube Ordinal", "Window Ordinal", "Session ID", "Session Ordinal", "Session Date", "Parent Root ID", "Root ID", "Root Ordinal", "Root Alias", "Status", "Length", "Average Diameter", "Area ^2", "Volume ^3", "Root Angle", "Branching Angle", "Branch Count", "Start Tip Angle", "End Tip Angle" };
 			this.pointFields = new string[10] { "Tube ID", "Tube Ordinal", "Window Ordinal", "Session ID", "Session Ordinal", "Session Date", "Root ID", "Location", "Point Ordinal", "Diameter" };
 
-			string experiement = AppEnvironment.CurrentProject.CurrentScan.Experiment;
-			if(experiement.Length == 0) {
-				experiement = "Untitled";
+			string experiment = AppEnvironment.CurrentProject.CurrentScan.Experiment;
+			if(experiment.Length == 0) {
+				experiment = "Untitled";
 			}
 			// The default file is Documents\RootSnap\<experiment>_<yyyy_MM_dd_HH_mm_ss>.csv. An
 			// empty experiment name becomes Untitled.
-			txtExportFile.Text = AppEnvironment.GetDefaultFolder() + experiement + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + ".csv";
+			txtExportFile.Text = AppEnvironment.GetDefaultFolder() + experiment + "_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + ".csv";
 
 			fixHeader();
 			buildDataTreeView();
@@ -722,14 +722,12 @@ namespace RootSnap {
 							this.windowAvgRootArea = 0;
 							this.windowAvgRootVolume = 0;
 
-							int wOrd = 0;
 							foreach(TreeNode nSession in nWindow.Nodes) {
 								if(nSession.ImageIndex != 0) {
-									wOrd++;
 									// Scan lookup takes zero-based numbers, so each one-based node
 									// tag is reduced by one.
 									Scan session = AppEnvironment.CurrentProject.GetScan(tube.TubeNumber, (int)nSession.Tag - 1, (int)nWindow.Tag - 1);
-									int sOrd = 0;
+									int sessionRootCount = 0;
 									this.sessionTotalRootLength = 0;
 									this.sessionTotalRootVolume = 0;
 									this.sessionTotalRootArea = 0;
@@ -748,7 +746,7 @@ namespace RootSnap {
 											// The pixel size comes from the cropped physical size
 											// and the session DPI. It stays 0,0 when the session
 											// has no image.
-											imageSize = new Size((int)GraphicsUtil.MMToPixels((float)session.ActualCroppedImagePhysicalSizeInMM.Width, session.DPI.Width), (int)GraphicsUtil.MMToPixels((float)session.ActualCroppedImagePhysicalSizeInMM.Height, session.DPI.Height));
+											imageSize = new Size((int)GraphicsUtil.MMToPixels(session.ActualCroppedImagePhysicalSizeInMM.Width, session.DPI.Width), (int)GraphicsUtil.MMToPixels(session.ActualCroppedImagePhysicalSizeInMM.Height, session.DPI.Height));
 										}
 										if(session.Roots.Count > 0) {
 											rootTotals = this.ExportRoots(tube, (int)nTube.Tag, (int)nWindow.Tag, session, (int)nSession.Tag, session.Roots);
@@ -763,7 +761,7 @@ namespace RootSnap {
 										this.sessionAvgRootLength = this.sessionTotalRootLength / rootTotals;
 										this.sessionAvgRootArea = this.sessionTotalRootArea / rootTotals;
 										this.sessionAvgRootVolume = this.sessionTotalRootVolume / rootTotals;
-										sOrd = rootTotals;
+										sessionRootCount = rootTotals;
 
 										// Entries must follow the order of sessionFields. Sizes
 										// are quoted so that their inner comma stays in one cell.
@@ -771,7 +769,7 @@ namespace RootSnap {
 										// height,width. The root count is rootTotals, which
 										// includes child roots. Estimated root area is
 										// SoilRootRatio as a percentage, so 0.125 gives 12.5.
-										this.exportedSessions.Add(new string[17] { tube.ID.ToString("n"), string.Format("{0}", nTube.Tag), string.Format("{0}", nWindow.Tag), session.ID.ToString("n"), string.Format("{0}", nSession.Tag), session.Created.ToString(), "\"" + size.Width + "," + size.Height + "\"", "\"" + imageSize.Height + "," + imageSize.Width + "px" + "\"", sOrd.ToString(), this.sessionTotalRootLength.ToString(), this.sessionTotalRootVolume.ToString(), this.sessionTotalRootArea.ToString(), this.sessionAvgRootDiameter.ToString(), this.sessionAvgRootLength.ToString(), this.sessionAvgRootArea.ToString(), this.sessionAvgRootVolume.ToString(), (session.SoilRootRatio * 100f).ToString() });
+										this.exportedSessions.Add(new string[17] { tube.ID.ToString("n"), string.Format("{0}", nTube.Tag), string.Format("{0}", nWindow.Tag), session.ID.ToString("n"), string.Format("{0}", nSession.Tag), session.Created.ToString(), "\"" + size.Width + "," + size.Height + "\"", "\"" + imageSize.Height + "," + imageSize.Width + "px" + "\"", sessionRootCount.ToString(), this.sessionTotalRootLength.ToString(), this.sessionTotalRootVolume.ToString(), this.sessionTotalRootArea.ToString(), this.sessionAvgRootDiameter.ToString(), this.sessionAvgRootLength.ToString(), this.sessionAvgRootArea.ToString(), this.sessionAvgRootVolume.ToString(), (session.SoilRootRatio * 100f).ToString() });
 									}
 								}
 							}

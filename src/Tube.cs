@@ -138,19 +138,19 @@ namespace RootSnap
             // Red shows through in the empty 10 pixel bands, marking scans that have no thumbnail.
             graph.Clear(Color.Red);
 
-            int count = 0;
+            int top = 0;
             foreach (Scan aScan in Scans)
             {
                 if (aScan.AdjustedImageThumbnail == null)
                 {
                     // Must advance by the same 10 pixels as the height pass, or later thumbnails
                     // land out of step with the space reserved for them.
-                    count += 10;
+                    top += 10;
                     continue;
                 }
 
-                graph.DrawImage(aScan.AdjustedImageThumbnail, 0, count);
-                count += aScan.AdjustedImageThumbnail.Height;
+                graph.DrawImage(aScan.AdjustedImageThumbnail, 0, top);
+                top += aScan.AdjustedImageThumbnail.Height;
             }
             graph.Dispose();
 

@@ -163,18 +163,18 @@ namespace RootSnap.Data
         {
             // Returns -1 when no location matches, so check for it before indexing. Matching
             // follows the same exact-equality, first-wins rule as FindPointData.
-            int Index = -1;
+            int index = -1;
             for (int i = 0; i < aPointData.Count; i++)
             {
 
                 PointData lPoint = aPointData[i];
                 if (lPoint.Location == aLocation)
                 {
-                    Index = i;
+                    index = i;
                     break;
                 }
             }
-            return Index;
+            return index;
         }
 
         #region ICloneable Members

@@ -270,45 +270,45 @@ namespace RootSnap.Data
 
             GC.Collect();
 
-            Tube t_OtherTube = null;
-            Scan t_Scan = null;
-            Scan t_OtherScan = null;
-            bool t_ScanExists = false;
-            bool t_OtherScanExists = false;
+            Tube tube = null;
+            Scan scan = null;
+            Scan otherScan = null;
+            bool scanExists = false;
+            bool otherScanExists = false;
 
 
             foreach (Tube t in Tubes)
 			{
                 if (t.TubeNumber == aTubeNumber) {
-                    t_OtherTube = t;
+                    tube = t;
                     break;
                 }
 			}
 		
-			if (t_OtherTube == null) {
-				t_OtherTube = new Tube(aTubeNumber);
-				Tubes.Add(t_OtherTube);
+			if (tube == null) {
+				tube = new Tube(aTubeNumber);
+				Tubes.Add(tube);
 			}
 
-			foreach (Scan s in t_OtherTube.Scans)
+			foreach (Scan s in tube.Scans)
 			{
 					if (s.ScanNumber == aScanNumber && s.WindowNumber == aWindowNumber) {
-						t_Scan = s;
+						scan = s;
 						break;
 					}
 			}
 
-			if (t_Scan == null) {
-				t_Scan = new Scan();
-				t_Scan.ScanNumber = aScanNumber;
-				t_Scan.WindowNumber = aWindowNumber;
+			if (scan == null) {
+				scan = new Scan();
+				scan.ScanNumber = aScanNumber;
+				scan.WindowNumber = aWindowNumber;
 				
-				if (t_OtherTube == null) {
-					t_OtherTube = new Tube(aTubeNumber);
-					Tubes.Add(t_OtherTube);
+				if (tube == null) {
+					tube = new Tube(aTubeNumber);
+					Tubes.Add(tube);
 				}
 
-				t_OtherTube.Scans.Add(t_Scan);
+				tube.Scans.Add(scan);
 			}
 
 			// Every earlier window (0..aWindowNumber-1) is given a scan with the same scan number,
@@ -317,49 +317,49 @@ namespace RootSnap.Data
 			// window itself gets no earlier scans here; only the requested scan is added to it.
 			for (int iw = 0; iw < aWindowNumber; iw++) {
 				 
-				t_ScanExists = false;
-				foreach (Scan ts in t_OtherTube.Scans)
+				scanExists = false;
+				foreach (Scan ts in tube.Scans)
 				{
-						t_OtherScan = ts;
-						if  (t_OtherScan.WindowNumber == iw && t_OtherScan.ScanNumber == aScanNumber) {
-							t_ScanExists = true;
+						otherScan = ts;
+						if  (otherScan.WindowNumber == iw && otherScan.ScanNumber == aScanNumber) {
+							scanExists = true;
 						}
 				}
 
-				if (!t_ScanExists) {
-					t_OtherScan = new Scan();
-					t_OtherScan.ScanNumber = aScanNumber;
-					t_OtherScan.WindowNumber = iw;
+				if (!scanExists) {
+					otherScan = new Scan();
+					otherScan.ScanNumber = aScanNumber;
+					otherScan.WindowNumber = iw;
 
-					if (t_OtherTube == null) {
-						t_OtherTube = new Tube(aTubeNumber);
-						Tubes.Add(t_OtherTube);
+					if (tube == null) {
+						tube = new Tube(aTubeNumber);
+						Tubes.Add(tube);
 					}
 
-					t_OtherTube.Scans.Add(t_OtherScan);
+					tube.Scans.Add(otherScan);
 				}
 
 				for (int ic = 0; ic < aScanNumber; ic++) {
-					t_OtherScanExists = false;
-					foreach (Scan ts in t_OtherTube.Scans)
+					otherScanExists = false;
+					foreach (Scan ts in tube.Scans)
 					{
-							t_OtherScan = ts;
-							if (t_OtherScan.WindowNumber == iw && t_OtherScan.ScanNumber == ic) {
-								t_OtherScanExists = true;
+							otherScan = ts;
+							if (otherScan.WindowNumber == iw && otherScan.ScanNumber == ic) {
+								otherScanExists = true;
 							}
 					}
 
-					if (!t_OtherScanExists) {
-						t_OtherScan = new Scan();
-						t_OtherScan.ScanNumber = ic;
-						t_OtherScan.WindowNumber = iw;
+					if (!otherScanExists) {
+						otherScan = new Scan();
+						otherScan.ScanNumber = ic;
+						otherScan.WindowNumber = iw;
 
-						if (t_OtherTube == null) {
-							t_OtherTube = new Tube(aTubeNumber);
-							Tubes.Add(t_OtherTube);
+						if (tube == null) {
+							tube = new Tube(aTubeNumber);
+							Tubes.Add(tube);
 						}
 
-						t_OtherTube.Scans.Add(t_OtherScan);
+						tube.Scans.Add(otherScan);
 					}
 				}
 			}
@@ -368,24 +368,24 @@ namespace RootSnap.Data
             // discarding any adjustments left on an existing scan.
             if (aScanImage != null)
             {
-                t_Scan.Brightness = 1.0f;
-                t_Scan.Contrast = 1.0f;
-                t_Scan.Gamma = 1.0f;
+                scan.Brightness = 1.0f;
+                scan.Contrast = 1.0f;
+                scan.Gamma = 1.0f;
             }
 
             if (aScanImage != null)
             {
                 //Setup Image
-                Scan.SetOriginalImage(t_Scan, aScanImage);
+                Scan.SetOriginalImage(scan, aScanImage);
             }
 
             // Must follow SetOriginalImage so the adjusted image is built from the new original.
-            Scan.LoadAdjustedImage(t_Scan,Filename);//This checks whether there is a cached adjusted image available
+            Scan.LoadAdjustedImage(scan,Filename);//This checks whether there is a cached adjusted image available
 
             // CurrentScan and CurrentTube are set last, so both still refer to the released scan
             // until loading finishes.
-            CurrentScan = t_Scan;
-            CurrentTube = t_OtherTube;            
+            CurrentScan = scan;
+            CurrentTube = tube;            
         }
 
         public void Save()

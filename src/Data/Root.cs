@@ -464,13 +464,13 @@ namespace RootSnap.Data
             else
             {
                 List<Root> closestRoots = new List<Root>();
-                foreach (Root.DockToPointResult rdpr1 in dockToPoints)
+                foreach (Root.DockToPointResult candidate in dockToPoints)
                 {
                     // With more than one candidate, a later candidate replaces the current one if
                     // it is nearer, or as near and no deeper.
-                    if (closestPoint == null || rdpr1.Distance < closestPoint.Distance || (rdpr1.Distance == closestPoint.Distance && rdpr1.ParentCount <= closestPoint.ParentCount))
+                    if (closestPoint == null || candidate.Distance < closestPoint.Distance || (candidate.Distance == closestPoint.Distance && candidate.ParentCount <= closestPoint.ParentCount))
                     {
-                        closestPoint = rdpr1;
+                        closestPoint = candidate;
                     }
                 }
             }
@@ -511,17 +511,17 @@ namespace RootSnap.Data
                         (closestPoint.Root.Points.IndexOf(closestPoint.Point) == 0))
                         {
                             //maybe we can avoid all the following code by simply switching which point we'll move.  
-                            Root.DockToPointResult tmpdockto1 = closestPoint;
-                            Root tmpdockto2 = aRootToPin;
+                            Root.DockToPointResult target = closestPoint;
+                            Root pinnedRoot = aRootToPin;
 
                             closestPoint = new Root.DockToPointResult();
                             closestPoint.Point = aPoint;
-                            closestPoint.Root = tmpdockto2;
-                            closestPoint.ParentCount = Root.GetParentCount(tmpdockto2);
-                            closestPoint.Distance = tmpdockto1.Distance;
+                            closestPoint.Root = pinnedRoot;
+                            closestPoint.ParentCount = Root.GetParentCount(pinnedRoot);
+                            closestPoint.Distance = target.Distance;
 
-                            aRootToPin = tmpdockto1.Root;
-                            aPoint = tmpdockto1.Point;
+                            aRootToPin = target.Root;
+                            aPoint = target.Point;
 
                             // After the swap, a moved root that had a parent is re-parented there,
                             // and the target root is taken out of the top-level list.
@@ -654,39 +654,36 @@ namespace RootSnap.Data
         /// </summary>
         public static object[] GetNearestPointAndRoot(List<Root> aRoots, PointF aCurrentPoint, double aTolerance, PointF[] aSkipPoints)
         {
-            bool foundNewPoint = false;
-
             object[] returnedPointAndRoot = new object[2];
             PointF fp = PointF.Empty;
             Root r = null;
             returnedPointAndRoot[0] = fp;
             returnedPointAndRoot[1] = r;
 
-            double leastDistinct = -1;
+            double leastDistance = -1;
 
             for (int i = 0; i < aRoots.Count; i++)
             {
                 List<PointF> pointsToCheck = aRoots[i].Points;
-                foreach (PointF fp2 in pointsToCheck)
+                foreach (PointF candidatePoint in pointsToCheck)
                 {
                     //skip if we are skipping getting this point, but remember we're only skipping it if we want
                     //to skip it...this also means that if your skip point and the comparison point are both 0, 2
                     //then those will mis-match and it will be okay...
-                    if (aSkipPoints == null || !aSkipPoints.Contains(fp2))
+                    if (aSkipPoints == null || !aSkipPoints.Contains(candidatePoint))
                     {
                         //find distance to specific point
-                        double distInchesTest = GeometryUtil.GetDistance(aCurrentPoint, fp2);
-                        if (distInchesTest < aTolerance)
+                        double distance = GeometryUtil.GetDistance(aCurrentPoint, candidatePoint);
+                        if (distance < aTolerance)
                         {
                             //first check using min
-                            if (leastDistinct == -1 || distInchesTest < leastDistinct)
+                            if (leastDistance == -1 || distance < leastDistance)
                             {
                                 r = aRoots[i];
-                                leastDistinct = distInchesTest;
-                                fp = fp2;
+                                leastDistance = distance;
+                                fp = candidatePoint;
                                 returnedPointAndRoot[0] = fp;
                                 returnedPointAndRoot[1] = r;
-                                foundNewPoint = true;
                             }
                         }
                     }
@@ -702,11 +699,10 @@ namespace RootSnap.Data
                         double distRoot = GeometryUtil.GetDistance(aCurrentPoint, (PointF)tmp[0]);
 
                         //first check using min
-                        if (leastDistinct == -1 || distRoot < leastDistinct)
+                        if (leastDistance == -1 || distRoot < leastDistance)
                         {
                             returnedPointAndRoot = tmp;
-                            leastDistinct = distRoot;
-                            foundNewPoint = true;
+                            leastDistance = distRoot;
                         }
                     }
                 }
@@ -1152,19 +1148,19 @@ namespace RootSnap.Data
                     if (locationToSkip == PointF.Empty || fp != locationToSkip) //only process if we are NOT skipping this point
                     {
                         //find distance to specific point
-                        double distInchesTest = GeometryUtil.GetDistance(aCurrentPoint, fp);
-                        if (distInchesTest < lineTolerance)
+                        double distance = GeometryUtil.GetDistance(aCurrentPoint, fp);
+                        if (distance < lineTolerance)
                         {
                             //first check using min
-                            if (gpr == null || (gpr.Distance == -1 || distInchesTest < gpr.Distance))
+                            if (gpr == null || (gpr.Distance == -1 || distance < gpr.Distance))
                             {
                                 if (gpr == null)
                                 {
-                                    gpr = new FindNearestPointResult(aRoots[i], fp, distInchesTest);
+                                    gpr = new FindNearestPointResult(aRoots[i], fp, distance);
                                 }
                                 else
                                 {
-                                    gpr.Distance = distInchesTest;
+                                    gpr.Distance = distance;
                                     gpr.Root = aRoots[i];
                                     gpr.Point = fp; 
                                 }
@@ -1252,10 +1248,10 @@ namespace RootSnap.Data
                 foreach (PointF fp in r.Points)
                 {
                     //find distance to specific point
-                    double distInchesTest = GeometryUtil.GetDistance(aCurrentPoint, fp);
-                    if (distInchesTest < lineTolerance)
+                    double distance = GeometryUtil.GetDistance(aCurrentPoint, fp);
+                    if (distance < lineTolerance)
                     {
-                        results.Add(new FindNearestPointResult(r, fp, distInchesTest));
+                        results.Add(new FindNearestPointResult(r, fp, distance));
                     }
                 }
                 results.AddRange(GetPointsNearby(r.Roots, aCurrentPoint, aTolerance));
@@ -1272,15 +1268,15 @@ namespace RootSnap.Data
         {
             try
             {
-                Bitmap bmap = (Bitmap)aUserControl.BackgroundImage;
-                Bitmap bmap2 = new Bitmap(sampleWidth, sampleHeight);
-                Graphics g2 = Graphics.FromImage(bmap2);
+                Bitmap canvasImage = (Bitmap)aUserControl.BackgroundImage;
+                Bitmap sample = new Bitmap(sampleWidth, sampleHeight);
+                Graphics sampleGraphics = Graphics.FromImage(sample);
 
                 PointF orgPoint = new PointF(p.X, p.Y);
                 Rectangle aRect = new Rectangle(0, 0, sampleWidth, sampleHeight);
-                g2.DrawImage(bmap, aRect, p.X - sampleWidth / 2, p.Y - sampleHeight / 2, sampleWidth, sampleHeight, GraphicsUnit.Pixel);
+                sampleGraphics.DrawImage(canvasImage, aRect, p.X - sampleWidth / 2, p.Y - sampleHeight / 2, sampleWidth, sampleHeight, GraphicsUnit.Pixel);
                 //look for blackest and whitest pixels...actually keep looking for different until chunk of different is greater than 50%
-                Color org = bmap.GetPixel((int)p.X, (int)p.Y);
+                Color org = canvasImage.GetPixel((int)p.X, (int)p.Y);
 
                 PointF blackestAt = new PointF(p.X, p.Y);
                 Color blackest = org;
@@ -1290,7 +1286,7 @@ namespace RootSnap.Data
                 {
                     for (int j = 0; j < sampleHeight; j++)
                     {
-                        Color tmpColor = bmap2.GetPixel(i, j);
+                        Color tmpColor = sample.GetPixel(i, j);
                         if (tmpColor.GetBrightness() > whitest.GetBrightness())
                         {
                             whitest = tmpColor;
@@ -1310,7 +1306,7 @@ namespace RootSnap.Data
                 {
                     for (int j = 0; j < sampleHeight; j++)
                     {
-                        Color tmpColor = bmap2.GetPixel(i, j);
+                        Color tmpColor = sample.GetPixel(i, j);
                         // Scales brightness between the darkest and brightest samples. With
                         // darkest 0.1 and brightest 0.9, a pixel at 0.8 scores 0.875 and is
                         // counted. A uniform window divides 0 by 0, gives NaN and is never

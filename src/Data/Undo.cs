@@ -244,12 +244,12 @@ namespace RootSnap.Data
         /// </summary>
         public void BackupProjectToTempFile(Project aProject, string aTempFile)
         {
-            string ProjectFile = aProject.Filename;
+            string projectFile = aProject.Filename;
             aProject.Filename = aTempFile;
             // Removes any previous backup so the save starts from no file.
             File.Delete(aProject.Filename);
             aProject.Save();
-            aProject.Filename = ProjectFile;
+            aProject.Filename = projectFile;
         }
     }
 
